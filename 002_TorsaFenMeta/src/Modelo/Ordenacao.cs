@@ -1,0 +1,10 @@
+namespace TorsaFen.Meta.Modelo
+{
+    /// <summary>
+    /// Sort mode chosen on screen.
+    /// </summary>
+    public class Ordenacao : IOrdenacao
+    {
+        public string TipoOrdenacao { get; set; }
+    }
+}

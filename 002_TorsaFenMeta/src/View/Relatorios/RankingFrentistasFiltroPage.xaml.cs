@@ -1,0 +1,19 @@
+using FFImageLoading.Forms;
+using TorsaFen.Meta.Helper;
+using Prism.Behaviors;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TorsaFen.Meta.View.Relatorios
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class RankingFrentistasFiltroPage : ContentPage
+	{
+		public RankingFrentistasFiltroPage()
+		{
+			// Builds the XAML-declared controls; their bindings resolve only once a BindingContext
+			// is assigned.
+			InitializeComponent();
+		}
+	}
+}
