@@ -2,7 +2,6 @@ using TorsaFen.Meta.Arquivo;
 using TorsaFen.Meta.Cliente;
 using TorsaFen.Meta.Modelo;
 using TorsaFen.Meta.Modelo.Configuracoes;
-using TorsaFen.Meta.Modelo.Constantes;
 using TorsaFen.Meta.Modelo.Enumerable;
 using TorsaFen.Meta.Modelo.Enumeradores;
 using TorsaFen.Meta.Modelo.Login;

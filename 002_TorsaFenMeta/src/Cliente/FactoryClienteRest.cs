@@ -1,5 +1,4 @@
 using TorsaFen.Meta.Cliente.Implementacao;
-using TorsaFen.Meta.Cliente.Implementacao.Login;
 using TorsaFen.Meta.Cliente.Implementacao.Relatorios;
 using TorsaFen.Meta.Cliente.Interface.Login;
 using TorsaFen.Meta.Cliente.Interface.Relatorios;

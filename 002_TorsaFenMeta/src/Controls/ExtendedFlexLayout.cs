@@ -52,10 +52,10 @@ namespace TorsaFen.Meta.Controls
         /// <summary>
         /// ItemTemplate must be set before items arrive. Each item gets a fresh view from it.
         /// </summary>
-        View CreateChildView(object item)
+        Xamarin.Forms.View CreateChildView(object item)
         {
             ItemTemplate.SetValue(BindingContextProperty, item);
-            return (View)ItemTemplate.CreateContent();
+            return (Xamarin.Forms.View)ItemTemplate.CreateContent();
         }
     }
 }

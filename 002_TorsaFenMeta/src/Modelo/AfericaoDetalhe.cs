@@ -71,9 +71,9 @@ namespace TorsaFen.Meta.Modelo
         public string CaminhoImagem => "afericao.png";
 
         /// <summary>
-        /// Data e Hora Formatada conforme o padrão de formatação(dd/MM/yyyy hh:mm:ss)
+        /// Data e Hora Formatada conforme o padrão de formatação(dd/MM/yyyy HH:mm:ss)
         /// </summary>
-        public string DataHoraProxy => DataHora.ToString("dd/MM/yyyy hh:mm:ss");
+        public string DataHoraProxy => DataHora.ToString("dd/MM/yyyy HH:mm:ss");
 
         /// <summary>
         /// Quantidade de Litros formatada conforme o padrão de formatação para litros com 3 casas decimais. 
@@ -102,6 +102,6 @@ namespace TorsaFen.Meta.Modelo
         /// <summary>
         /// Título da Aferição / Teste de Mangueiras. [Data + Litros Aferidos]
         /// </summary>
-        public string TituloNotificacao => DataHora.ToString("dd/MM/yyyy hh:mm:ss") + " Litros: " + Litros.ToString("N3", CultureInfo.CurrentCulture);
+        public string TituloNotificacao => DataHora.ToString("dd/MM/yyyy HH:mm:ss") + " Litros: " + Litros.ToString("N3", CultureInfo.CurrentCulture);
     }
 }

@@ -1,4 +1,3 @@
-using TorsaFen.Meta.Servicos;
 using System;
 using System.Globalization;
 using Xamarin.Forms;

@@ -50,18 +50,16 @@ namespace TorsaFen.Meta.Modelo
                 {
                     case ETipoTitulo.Todos:
                         return "informacao.png";
-                    case ETipoTitulo.ValePrazo:
+                    case ETipoTitulo.Prazo:
                         return "finalizadora_prazo.png";
-                    case ETipoTitulo.Especie:
-                    case ETipoTitulo.Tiketutilizadodinheiro:
-                    case ETipoTitulo.TiketCorteser:
+                    case ETipoTitulo.RecebimentoDinheiro:
+                    case ETipoTitulo.Cortesia:
                         return "finalizadora_dinheiro.png";
-                    case ETipoTitulo.ChequeProprio:
-                    case ETipoTitulo.ChequeTerceiro:
+                    case ETipoTitulo.ChequeParceiroRecebido:
+                    case ETipoTitulo.ChequeParceiroBaixado:
                     case ETipoTitulo.ChequeTerceiroTroco:
                         return "finalizadora_cheque.png";
-                    case ETipoTitulo.CartaoCredito:
-                    case ETipoTitulo.CartaoDebito:
+                    case ETipoTitulo.Cartao:
                         return "finalizadora_cartao.png";
                     default:
                         return "finalizadora_dinheiro.png";

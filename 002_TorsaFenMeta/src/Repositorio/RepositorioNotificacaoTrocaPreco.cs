@@ -56,14 +56,13 @@ namespace TorsaFen.Meta.Repositorio
         public async Task<IList<TrocaPrecoDetalhe>> TodosImp(long idEmpresa)
         {
             return (await Conexao.QueryAsync<Repositorio.Tabelas.NotificacaoTrocaPreco>("SELECT * FROM NotificacaoTrocaPreco WHERE IdEmpresa = @idEmpresa", idEmpresa))
-                        .OrderByDescending(x => x.DataHora)
+                        .OrderByDescending(x => Convert.ToDateTime(x.DataHora))
                         .ThenBy(x => x.NumeroBico)
                         .Select(x =>
                         {
-                            // IdNotificacao is not copied back, so the returned items carry null
-                            // there.
                             return new TrocaPrecoDetalhe
                             {
+                                IdNotificacao = x.IdNotificacao,
                                 IdEmpresa = x.IdEmpresa,
                                 IdBico = x.IdBico,
                                 NumeroBico = x.NumeroBico,

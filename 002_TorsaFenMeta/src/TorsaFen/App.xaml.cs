@@ -45,6 +45,8 @@ namespace TorsaFen
                     { IosSettings.kOSSettingsKeyInAppLaunchURL, false }
                 })
                 .InFocusDisplaying(OSInFocusDisplayOption.Notification)
+                .HandleNotificationReceived(NotificacaoRecebida)
+                .HandleNotificationOpened(NotificacaoAberta)
                 .EndInit();
 
             OneSignal.Current.RegisterForPushNotifications();
@@ -62,6 +64,34 @@ namespace TorsaFen
         private async void IdsAvailable(string userID, string pushToken)
         {
             await FactoryClienteRest.Instancia.Login.ArmazenarDispositivo(userID, pushToken);
+        }
+
+        /// <summary>
+        /// Notificação recebida: lida e armazenada; sem "dados" nada é armazenado.
+        /// </summary>
+        private async void NotificacaoRecebida(OSNotification notificacao)
+        {
+            var informacoes = ObterInformacoesNotificacao(notificacao.payload);
+
+            if (informacoes != null)
+            {
+                await ArmazenarInformacoesNotificacao(informacoes);
+            }
+        }
+
+        /// <summary>
+        /// Notificação aberta pelo usuário: armazenada (a gravação por IdNotificacao torna a
+        /// repetição inofensiva) e a sua tela aberta.
+        /// </summary>
+        private async void NotificacaoAberta(OSNotificationOpenedResult resultado)
+        {
+            var informacoes = ObterInformacoesNotificacao(resultado.notification.payload);
+
+            if (informacoes != null)
+            {
+                await ArmazenarInformacoesNotificacao(informacoes);
+                await AbrirTelaNotificacao(informacoes);
+            }
         }
 
         protected override void OnStart()

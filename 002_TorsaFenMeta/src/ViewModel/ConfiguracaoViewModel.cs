@@ -1,7 +1,6 @@
 using TorsaFen.Meta.Arquivo;
 using TorsaFen.Meta.Cliente;
 using TorsaFen.Meta.Modelo;
-using TorsaFen.Meta.Modelo.Auxiliares.Enuns;
 using TorsaFen.Meta.Modelo.Configuracoes;
 using TorsaFen.Meta.View;
 using TorsaFen.Meta.View.Login;

@@ -5,7 +5,6 @@ using TorsaFen.Meta.Modelo;
 using TorsaFen.Meta.Utilitarios;
 using TorsaFen.Meta.View;
 using TorsaFen.Meta.Utilitarios.Extensions;
-using TorsaFen.Meta.ViewModel.CategoriaProduto;
 using TorsaFen.Meta.ViewModel.Relatorios;
 using TorsaFen.Meta.ViewModel.Relatorios.Financeiro;
 using TorsaFen.Meta.ViewModel.Relatorios.InformacoesMercadorias;

@@ -13,12 +13,13 @@ namespace TorsaFen.Meta.Cliente.Implementacao
 {
     public class ClienteBase
     {
-        private const string EnderecoServidor = "http://servidor.example:8012/ServicosTalleVex/";
+        // A configuração TORSAFEN_SERVIDOR aponta o servidor; sem ela vale o endereço fixo.
+        private static string EnderecoServidor => Environment.GetEnvironmentVariable("TORSAFEN_SERVIDOR") ?? "http://servidor.example:8012/ServicosTalleVex/";
 
         #region Métodos 
         protected Uri ObterCaminhoServidor(string metodo)
         {
-            return null;
+            return new Uri(EnderecoServidor + metodo);
         }
 
         protected Uri ObterPingServidor(string cnpj)

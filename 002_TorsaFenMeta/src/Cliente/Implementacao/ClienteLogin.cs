@@ -2,12 +2,10 @@ using TorsaFen.Meta.Arquivo;
 using TorsaFen.Meta.Cliente.Interface.Login;
 using TorsaFen.Meta.Modelo;
 using TorsaFen.Meta.Modelo.Configuracoes;
-using TorsaFen.Meta.Modelo.Drivers;
 using TorsaFen.Meta.Modelo.Enumeradores;
 using TorsaFen.Meta.Modelo.Enumerable;
 using TorsaFen.Meta.Modelo.Login;
 using TorsaFen.Meta.Modelo.Mensagem;
-using TorsaFen.Meta.Modelo.ModeloGenerico;
 using TorsaFen.Meta.Modelo.Perfil;
 using Newtonsoft.Json;
 using System;
@@ -133,7 +131,9 @@ namespace TorsaFen.Meta.Cliente.Implementacao
                 {
                     httpClient.Timeout = new System.TimeSpan(0, 0, 10);
 
-                    var uri = new Uri($"http://licencas.example:8083/protecao/statuslicense/{cnpj}/33554432");
+                    // A configuração TORSAFEN_LICENCA aponta o servidor de licenças; sem ela vale o endereço fixo.
+                    var enderecoLicenca = Environment.GetEnvironmentVariable("TORSAFEN_LICENCA") ?? "http://licencas.example:8083/";
+                    var uri = new Uri($"{enderecoLicenca}protecao/statuslicense/{cnpj}/33554432");
 
 
                     var response = await httpClient.GetAsync(uri);

@@ -5,6 +5,8 @@ using System.Reflection;
 
 namespace TorsaFen.Meta.Utilitarios.Extensions
 {
+    using Enum = System.Enum;
+
     public static class ExtensionsEnum
     {
         /// <summary>

@@ -1,6 +1,4 @@
 using FFImageLoading.Forms;
-using TorsaFen.Interfaces;
-using Prism.Navigation;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,4 +1,3 @@
-using TorsaFen.Meta.Util.ServiceExternal.Sincronizacao;
 using TorsaFen.Meta.ViewModel.Financeiro;
 using Rg.Plugins.Popup.Pages;
 using System;

@@ -1,5 +1,3 @@
-using TorsaFen.Meta.Models;
-using TorsaFen.Meta.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using TorsaFen.Meta.Controls;
-using TorsaFen.Meta.ViewModel.Client;
 
 namespace TorsaFen.Meta.View.Posto
 {

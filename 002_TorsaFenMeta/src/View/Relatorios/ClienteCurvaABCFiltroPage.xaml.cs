@@ -1,5 +1,3 @@
-using TorsaFen.Meta.Model;
-using TorsaFen.Meta.Repository;
 using TorsaFen.Meta.ViewModel.Relatorios;
 using TorsaFen.Meta.ViewModel;
 using Xamarin.Forms;

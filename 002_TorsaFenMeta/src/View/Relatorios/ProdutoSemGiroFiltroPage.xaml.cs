@@ -1,5 +1,4 @@
 using FFImageLoading.Forms;
-using TorsaFen.Meta.View.Chaveamento;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,5 +1,4 @@
 using FFImageLoading.Forms;
-using TorsaFen.Meta.Helper;
 using Prism.Behaviors;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

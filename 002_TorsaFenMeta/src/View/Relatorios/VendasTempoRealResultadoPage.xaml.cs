@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TorsaFen.Meta.ViewModels;
 
 namespace TorsaFen.Meta.View.Relatorios
 {

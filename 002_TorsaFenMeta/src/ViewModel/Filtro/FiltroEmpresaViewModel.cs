@@ -78,11 +78,11 @@ namespace TorsaFen.Meta.ViewModel.Filtro
                 
                 // Both lookup keys come from the logged-in user's own company CNPJ and user id. If
                 // no user is logged in, the null dereference lands in the catch below.
-                IList<Empresa> empresas = await FactoryClienteRest.Instancia.Empresa.ObterTodasEmpresasAtivas(usuario.Empresa.CNPJEmpresa, usuario.Id); 
+                IList<IEmpresa> empresas = await FactoryClienteRest.Instancia.Empresa.ObterTodasEmpresasAtivas(usuario.Empresa.CNPJEmpresa, usuario.Id); 
 
                 foreach (var item in empresas)
                 {
-                    Empresas.Add(item);
+                    Empresas.Add((Empresa)item);
                 }
             }
             catch (Exception ex)

@@ -64,7 +64,7 @@ namespace TorsaFen.Meta.ViewModel.Filtro
 
                 foreach (var item in grupos)
                 {
-                    this.Grupos.Add(item);
+                    this.Grupos.Add((Grupo)item);
                 }
 
                 // Raised by hand because the Grupos setter does not notify. The items themselves

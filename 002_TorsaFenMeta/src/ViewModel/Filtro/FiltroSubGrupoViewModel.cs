@@ -28,6 +28,8 @@ namespace TorsaFen.Meta.ViewModel.Filtro
 
         public Boolean SelecionadoTodos { get; set; }
         public ICommand ComandoSelecionarTodos { get; set; }
+
+        public bool IsNotBusySelectAll => IsNotBusy;
         public ICommand ComandoSelecionarSubGrupo { get; set; }
         public ObservableCollection<SubGrupo> SubGrupos
         {

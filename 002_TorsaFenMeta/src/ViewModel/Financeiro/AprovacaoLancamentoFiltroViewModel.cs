@@ -1,6 +1,7 @@
 using TorsaFen.Meta.Arquivo;
 using TorsaFen.Meta.Excecao;
 using TorsaFen.Meta.Modelo;
+using TorsaFen.Meta.Modelo.Financeiro;
 using TorsaFen.Meta.View.Financeiro;
 using System;
 using System.Collections.Generic;

@@ -26,6 +26,8 @@ namespace TorsaFen.Meta.ViewModel.Financeiro
 
         public ParceiroNegocio Parceiro { get; set; }
 
+        public IEmpresa Empresa { get; set; }
+
         public bool EditarLimitePrazo { get; set; }
 
         public bool EditarLimiteCheque { get; set; }
@@ -227,12 +229,13 @@ namespace TorsaFen.Meta.ViewModel.Financeiro
         }
 
         /// <summary>
-        /// parametros[0] must be the partner; the company passed in position 1 by the filter screen
-        /// is not read here.
+        /// parametros[0] must be the partner and parametros[1] the company chosen in the filter
+        /// screen.
         /// </summary>
         public LiberacaoCreditoDetalhesViewModel(params object[] parametros) : base(typeof(LiberacaoCreditoDetalhesPage))
         {
             Parceiro = parametros[0] as ParceiroNegocio;
+            Empresa = parametros[1] as IEmpresa;
             // A placeholder list is built first so the pickers show the current tables before the
             // server list arrives.
             IniciarLista();
@@ -290,13 +293,13 @@ namespace TorsaFen.Meta.ViewModel.Financeiro
         }
 
         /// <summary>
-        /// The price tables come from the logged-in user's company, not from the partner's company.
+        /// The price tables come from the company chosen in the filter screen.
         /// </summary>
         private async void CarregarListaTiposPreco()
         {
             try
             {
-                long idEmpresa = ArquivosSistema.Instancia.ObterUsuarioLogado().Empresa.IdEmpresa;
+                long idEmpresa = Empresa.IdEmpresa;
                 IList<TipoPreco> tiposPreco = await FactoryClienteRest.Instancia.TipoPreco.ObterTodosTiposPrecoAtivos(idEmpresa);
 
                 if (tiposPreco != null && tiposPreco.Count > 0)

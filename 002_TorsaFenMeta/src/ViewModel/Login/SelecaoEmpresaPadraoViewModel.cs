@@ -4,7 +4,6 @@ using TorsaFen.Meta.Excecao;
 using TorsaFen.Meta.Modelo;
 using TorsaFen.Meta.View.Login;
 using TorsaFen.Meta.View.Principal;
-using TorsaFen.Meta.View.Validador;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -84,7 +83,7 @@ namespace TorsaFen.Meta.ViewModel.Login
                         empresa.Usuario.DataUltimoLogin = DateTime.Today.ToString("yyyy-MM-dd");
                     }
                     ArquivosSistema.Instancia.GerarUsuarioLogado(empresa.Usuario);
-                    navigationeRedirecionar = new NavigationPage(new Principal.MainPage());
+                    navigationeRedirecionar = new NavigationPage(new MainPage());
                 }
                 else
                 {

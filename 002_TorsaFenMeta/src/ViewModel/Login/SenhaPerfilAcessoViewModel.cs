@@ -3,7 +3,6 @@ using TorsaFen.Meta.Cliente;
 using TorsaFen.Meta.Excecao;
 using TorsaFen.Meta.Modelo;
 using TorsaFen.Meta.Modelo.Enumeradores;
-using TorsaFen.Meta.Modelo.Login.Dto;
 using TorsaFen.Meta.Utilitarios.Extensions;
 using TorsaFen.Meta.View;
 using TorsaFen.Meta.View.Login;

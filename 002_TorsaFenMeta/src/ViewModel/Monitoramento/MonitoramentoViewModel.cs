@@ -1,5 +1,4 @@
 using TorsaFen.Meta.Arquivo;
-using TorsaFen.Meta.Controle;
 using TorsaFen.Meta.Modelo;
 using TorsaFen.Meta.View.Monitoramento;
 

@@ -60,6 +60,8 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
             // Both dates default to now, a one-day period.
             DataInicio = DateTime.Now;
             DataTermino = DateTime.Now;
+            OnPropertyChanged(nameof(DataInicio));
+            OnPropertyChanged(nameof(DataTermino));
         }
 
         private async void EventoBuscarCurvaABC()

@@ -80,6 +80,8 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
         {
             DataInicio = DateTime.Now;
             DataTermino = DateTime.Now;
+            OnPropertyChanged(nameof(DataInicio));
+            OnPropertyChanged(nameof(DataTermino));
         }
 
         private async void EventoBuscarTurnos()

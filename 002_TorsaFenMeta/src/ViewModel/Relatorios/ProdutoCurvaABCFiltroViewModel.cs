@@ -66,6 +66,8 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
             // Both dates start at now, so the default range is the current day only.
             DataInicio = DateTime.Now;
             DataTermino = DateTime.Now;
+            OnPropertyChanged(nameof(DataInicio));
+            OnPropertyChanged(nameof(DataTermino));
         }
 
         private async void EventoBuscarCurvaABC()

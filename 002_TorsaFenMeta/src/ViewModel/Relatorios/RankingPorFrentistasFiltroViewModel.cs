@@ -52,6 +52,8 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
         public bool SelecionadoTodos { get; set; }
 
         public ICommand ComandoSelecionarTodos { get; set; }
+
+        public bool IsNotBusySelectAll => IsNotBusy;
         public ICommand ComandoSelecionarEmpresa { get; set; }
 
         public ObservableCollection<Combustivel> Combustiveis
@@ -123,10 +125,12 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
 
         private void CarregarCamposData()
         {
-            // Writes the fields directly, bypassing the setters; both dates start as now, so the
+            // Writes the fields directly and raises both dates; both start as now, so the
             // default range is today only.
             dataFinal = DateTime.Now;
             dataInicial = DateTime.Now;
+            OnPropertyChanged(nameof(DataInicial));
+            OnPropertyChanged(nameof(DataFinal));
         }
 
         /// <summary>

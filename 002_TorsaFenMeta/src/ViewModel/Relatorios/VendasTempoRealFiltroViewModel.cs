@@ -19,6 +19,8 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
         public DateTime DataInicial { get => dataInicial; set => dataInicial = value; }
         public bool SelecionadoTodos { get; set; }
         public ICommand ComandoSelecionarTodos { get; set; }
+
+        public bool IsNotBusySelectAll => IsNotBusy;
         public ICommand ComandoSelecionarEmpresa { get; set; }
         public ObservableCollection<Combustivel> Combustiveis { get => combustiveis; set => combustiveis = value; }
         public Command ComandoBuscarVendasTempoReal { get; set; }
@@ -74,6 +76,7 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
 		{
 			dataFinal = DateTime.Now;
 			dataInicial = DateTime.Now;
+			OnPropertyChanged(nameof(DataInicial));
 		}
 
 		private void ValidarCamposObrigatorios()

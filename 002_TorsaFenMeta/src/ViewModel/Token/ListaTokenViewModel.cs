@@ -30,7 +30,7 @@ namespace TorsaFen.Meta.ViewModel.Token
 
         /// <summary>
         /// Vazio and NaoVazio are computed, so they only update on screen when raised by hand, as
-        /// the finally block below does.
+        /// the finally block below and the token list changes do.
         /// </summary>
         public bool Vazio => !NaoVazio;
 
@@ -87,6 +87,8 @@ namespace TorsaFen.Meta.ViewModel.Token
             }
 
             OnPropertyChanged(nameof(Tokens));
+            OnPropertyChanged(nameof(Vazio));
+            OnPropertyChanged(nameof(NaoVazio));
 
 
         }
@@ -142,6 +144,8 @@ namespace TorsaFen.Meta.ViewModel.Token
         {
             Tokens.Remove(token);
             OnPropertyChanged(nameof(Tokens));
+            OnPropertyChanged(nameof(Vazio));
+            OnPropertyChanged(nameof(NaoVazio));
         }
 
         /// <summary>

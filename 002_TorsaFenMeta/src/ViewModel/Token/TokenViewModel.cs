@@ -34,6 +34,8 @@ namespace TorsaFen.Meta.ViewModel.Token
 
         public bool IsBusySelectAll { get; set; }
 
+        public bool IsNotBusySelectAll => !IsBusySelectAll;
+
         public bool SelecionadoTodos { get; set; }
 
         public Command ComandoBotaoGerarToken { get; set; }

@@ -3,19 +3,12 @@ using TorsaFen.Meta.Controls;
 using TorsaFen.Meta.Modelo;
 using TorsaFen.Meta.Modelo.Enumerable;
 using TorsaFen.Meta.Modelo.Enumeradores;
-using TorsaFen.Meta.Modelo.Fiscal;
-using TorsaFen.Meta.Modelo.Fiscal.EFD.Arquivos;
-using TorsaFen.Meta.Modelo.Fiscal.Manifesto;
-using TorsaFen.Meta.Modelo.Fiscal.Validacao;
-using TorsaFen.Meta.Modelo.Geral;
-using TorsaFen.Meta.Modelo.ServicosExternos;
 using TorsaFen.Meta.Utilitarios;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using static TorsaFen.Meta.Utilitarios.Extensions.ExtensionsDateTime;
 using static TorsaFen.Meta.Utilitarios.Extensions.ExtensionsString;
 
 namespace TorsaFen.Meta.Cliente.Implementacao.Relatorios
@@ -163,7 +156,7 @@ namespace TorsaFen.Meta.Cliente.Implementacao.Relatorios
                 // Sent as a POST to the operation named by nameof. Renaming
                 // OperacaoRelatorioVendaCombustivel changes the operation name that reaches the
                 // server.
-                var response = await ExecutaOperacaoServidorPost(cliente, nameof(IO.Func.Relatorios.OperacaoRelatorioVendaCombustivel), parametros);
+                var response = await ExecutaOperacaoServidorPost(cliente, "OperacaoRelatorioVendaCombustivel", parametros);
 
                 return await this.TratarRetornoOperacao<IList<Modelo.Relatorios.VendaCombustivelDTO>>(response);
             }
@@ -212,7 +205,7 @@ namespace TorsaFen.Meta.Cliente.Implementacao.Relatorios
 
                 cliente.Timeout = new System.TimeSpan(0, 10, 0);
 
-                var response = await ExecutaOperacaoServidorPost(cliente, nameof(IO.Func.Relatorios.OperacaoRelatorioVendaCombustivelTempoReal), parametros);
+                var response = await ExecutaOperacaoServidorPost(cliente, "OperacaoRelatorioVendaCombustivelTempoReal", parametros);
 
                 return await this.TratarRetornoOperacao<IList<VendasTempoRealDetalhe>>(response);
             }
@@ -314,7 +307,7 @@ namespace TorsaFen.Meta.Cliente.Implementacao.Relatorios
 
                 cliente.Timeout = new System.TimeSpan(0, 10, 0);
 
-                var response = await ExecutaOperacaoServidorPost(cliente, nameof(IO.Func.Relatorios.OperacaoRelatorioVendaMercadoria), parametros);
+                var response = await ExecutaOperacaoServidorPost(cliente, "OperacaoRelatorioVendaMercadoria", parametros);
 
                 return await this.TratarRetornoOperacao<IList<Modelo.Relatorios.Venda.VendaMercadoriaDTO>>(response);
             }
@@ -337,7 +330,7 @@ namespace TorsaFen.Meta.Cliente.Implementacao.Relatorios
 
                 cliente.Timeout = new System.TimeSpan(0, 10, 0);
 
-                var response = await ExecutaOperacaoServidorPost(cliente, nameof(IO.Func.Relatorios.OperacaoVendaMercadoriaDashboard), parametros);
+                var response = await ExecutaOperacaoServidorPost(cliente, "OperacaoVendaMercadoriaDashboard", parametros);
 
                 return await this.TratarRetornoOperacao<IList<Modelo.Relatorios.Venda.VendaMercadoriaDTO>>(response);
             }

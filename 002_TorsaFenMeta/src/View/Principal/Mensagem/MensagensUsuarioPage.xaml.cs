@@ -1,5 +1,3 @@
-using TorsaFen.Meta.Model;
-using TorsaFen.Meta.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,5 +1,4 @@
 using TorsaFen.Meta.Controls;
-using TorsaFen.Meta.Model;
 using TorsaFen.Meta.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,5 +1,3 @@
-using TorsaFen.Model.Relatorios.Financeiro;
-using TorsaFen.ViewModel.Relatorios.Financeiro;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,6 @@
 using Microcharts;
 using Microcharts.Forms;
 using TorsaFen.Meta.ViewModel;
-using TorsaFen.Meta.ViewModel.Relatorio;
 using SkiaSharp;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

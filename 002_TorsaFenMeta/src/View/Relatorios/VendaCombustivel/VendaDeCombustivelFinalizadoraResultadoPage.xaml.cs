@@ -1,14 +1,9 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Microcharts.Forms;
-using TorsaFen.Meta.VM.Relatorios.RelatorioVendasCombustivelFinalizadora;
 using Microcharts;
 using Newtonsoft.Json;
-using TorsaFen.Meta.VM;
-using TorsaFen.Meta.Utilidades;
 using TorsaFen.Meta.View;
-using TorsaFen.Meta.VM.Relatorios.RelatorioVendasCombustivelProduto;
-using TorsaFen.Meta.Services.Db;
 
 namespace TorsaFen.Meta.View.Relatorios.VendaCombustivel
 {

@@ -35,7 +35,7 @@ namespace TorsaFen.Meta.ViewModel.Principal.Mensagem
         /// </summary>
         private async void EventoSelecionarMensagem(MensagemUsuario mensagem)
         {
-            if (mensagem.TipoMensagem == TipoMensagem.APROVACAO_LANCAMENTO)
+            if (mensagem.TipoMensagem == ETipoMensagem.AprovacaoLancamento)
             {
                 await Navegar(typeof(Financeiro.AprovacaoLancamentoFiltroViewModel));
             }

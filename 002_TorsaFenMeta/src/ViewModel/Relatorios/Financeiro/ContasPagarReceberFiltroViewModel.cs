@@ -91,6 +91,8 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.Financeiro
             // Both dates start as the current moment, so the default range covers a single day.
             this.DataInicio = DateTime.Now;
             this.DataTermino = DateTime.Now;
+            OnPropertyChanged(nameof(DataInicio));
+            OnPropertyChanged(nameof(DataTermino));
         }
 
         #endregion

@@ -6,6 +6,7 @@ using TorsaFen.Meta.View.Relatorios.Financeiro;
 using TorsaFen.Meta.ViewModel.Filtro;
 using Microcharts;
 using System;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace TorsaFen.Meta.ViewModel.Relatorios.Financeiro
@@ -45,7 +46,8 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.Financeiro
                 TotalProxy = conta.TotalProxy;
                 OnPropertyChanged(nameof(TotalProxy));
 
-                TipoConta = $"CONTAS À {conta.Descricao}";
+                // The partner item carries no Descricao; its titles all share the account type.
+                TipoConta = $"CONTAS À {conta.ListaPorParceiro.FirstOrDefault()?.Descricao}";
                 OnPropertyChanged(nameof(TipoConta));
 
                 // Items are added to the existing collection without clearing it, so loading twice

@@ -1,4 +1,3 @@
-using TorsaFen.Algoritmo.Login;
 using TorsaFen.Meta.Modelo;
 using TorsaFen.Meta.View.Relatorios.DetalhesInformacoesMercadoria;
 using System;

@@ -68,6 +68,8 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaCombustivel
         {
             dataFinal = DateTime.Now;
             dataInicial = DateTime.Now;
+            OnPropertyChanged(nameof(DataInicial));
+            OnPropertyChanged(nameof(DataFinal));
         }
 
         private async void EventoSelecionarEmpresa()

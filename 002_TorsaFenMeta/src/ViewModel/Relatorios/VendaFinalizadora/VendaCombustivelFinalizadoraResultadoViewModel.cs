@@ -1,7 +1,5 @@
 using TorsaFen.Meta.Modelo.Enumeradores;
 using TorsaFen.Meta.Modelo.Relatorios;
-using TorsaFen.Meta.Repositorio.MVVM;
-using TorsaFen.Meta.Repositorio.MVVM.Parameters;
 using TorsaFen.Meta.Utilitarios.Extensions;
 using TorsaFen.Meta.View.Relatorios.VendaCombustivel;
 using Microcharts;

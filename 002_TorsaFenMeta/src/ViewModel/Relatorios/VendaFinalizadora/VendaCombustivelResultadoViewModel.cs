@@ -1,6 +1,4 @@
 using TorsaFen.Meta.Modelo.Relatorios;
-using TorsaFen.Meta.Repositorio.MVVM;
-using TorsaFen.Meta.Repositorio.MVVM.Parameters;
 using TorsaFen.Meta.View.Relatorios.VendaCombustivel;
 using Microcharts;
 using Newtonsoft.Json;

@@ -135,13 +135,15 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaFinalizadora
         }
 
         /// <summary>
-        /// Both dates start on the current moment, time of day included. Setting the fields
-        /// directly raises no change notification.
+        /// Both dates start on the current moment, time of day included. The fields are set
+        /// directly and the change is then raised for both dates.
         /// </summary>
         private void CarregarCamposData()
         {
             this.dataFinal = DateTime.Now;
             this.dataInicial = DateTime.Now;
+            OnPropertyChanged(nameof(DataInicial));
+            OnPropertyChanged(nameof(DataFinal));
         }
 
         private async void EventoSelecionarGrupo()

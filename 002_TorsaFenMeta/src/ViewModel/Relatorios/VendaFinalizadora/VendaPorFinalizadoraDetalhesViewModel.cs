@@ -1,6 +1,4 @@
 using TorsaFen.Meta.Modelo;
-using TorsaFen.Meta.Repositorio.MVVM;
-using TorsaFen.Meta.Repositorio.MVVM.Parameters;
 using TorsaFen.Meta.View.Relatorios.VendaFinalizadora;
 using System;
 using System.Collections.ObjectModel;

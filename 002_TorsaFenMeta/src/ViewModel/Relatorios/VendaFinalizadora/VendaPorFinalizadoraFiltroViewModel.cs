@@ -85,13 +85,14 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaFinalizadora
         }
 
         /// <summary>
-        /// Writes the fields, not the properties, so no change notification is raised for the dates
-        /// here.
+        /// Writes the fields, not the properties, then raises the change for both dates.
         /// </summary>
         private void CarregarCamposData()
         {
             dataFinal = DateTime.Now;
             dataInicial = DateTime.Now;
+            OnPropertyChanged(nameof(DataInicial));
+            OnPropertyChanged(nameof(DataFinal));
         }
 
         private async void EventoSelecionarEmpresa()

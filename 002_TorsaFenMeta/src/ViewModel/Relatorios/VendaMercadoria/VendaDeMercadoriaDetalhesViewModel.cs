@@ -1,7 +1,6 @@
 using TorsaFen.Meta.Arquivo;
 using TorsaFen.Meta.Modelo;
 using TorsaFen.Meta.Modelo.Relatorios.Venda;
-using TorsaFen.Meta.Utils;
 using TorsaFen.Meta.View.Relatorios.VendaMercadoria;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

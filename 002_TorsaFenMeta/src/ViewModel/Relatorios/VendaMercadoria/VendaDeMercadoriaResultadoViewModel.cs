@@ -2,7 +2,6 @@ using TorsaFen.Meta.Arquivo;
 using TorsaFen.Meta.Cliente;
 using TorsaFen.Meta.Modelo;
 using TorsaFen.Meta.Modelo.Relatorios.Venda;
-using TorsaFen.Meta.Utils;
 using TorsaFen.Meta.View.Relatorios.VendaMercadoria;
 using System;
 using System.Collections.Generic;
