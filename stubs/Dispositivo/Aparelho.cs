@@ -2,10 +2,12 @@
 // the system dialogs, the browser, the mail app and the photo gallery.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
+using Plugin.FilePicker;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -42,6 +44,7 @@ namespace TorsaFen.Dispositivo
         private static int inicioAlertas;
         private static string ultimaTela;
         private static bool sincronizacaoPendente;
+        private static bool formsIniciado;
 
         public static LinhaPrincipal Linha { get; private set; }
 
@@ -66,7 +69,7 @@ namespace TorsaFen.Dispositivo
 
         /// <summary>
         /// Turns the phone on with a fresh app folder (created; LocalApplicationData points to it)
-        /// and empty records. Forms is set up once per process.
+        /// and empty records. Call it off the main thread, before anything else.
         /// </summary>
         public static void Iniciar(string pastaAplicativo)
         {
@@ -83,22 +86,23 @@ namespace TorsaFen.Dispositivo
                 respostas.Clear();
                 escolhas.Clear();
                 ImagemGaleria = null;
+                CrossFilePicker.ArquivoEscolhido = null;
+                Xamarin.Essentials.Clipboard.SetTextAsync(null);
             }
 
             if (Linha == null)
             {
+                // The phone's language: Brazilian Portuguese (dates and money as the app expects).
+                var idioma = new CultureInfo("pt-BR");
+                CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = idioma;
+                CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = idioma;
+
                 Linha = new LinhaPrincipal();
                 Linha.Excecao += ex =>
                 {
                     lock (trava) Erros.Add(ex);
                     Escrever("!! Erro: " + ex);
                 };
-
-                Device.PlatformServices = new ServicosPlataforma(Linha);
-                Device.Info = new InformacoesAparelho();
-                Device.SetIdiom(TargetIdiom.Phone);
-                Device.SetFlags(new List<string>());
-                DependencyService.Register<ISystemResourcesProvider, RecursosSistema>();
 
                 MessagingCenter.Subscribe<Page, AlertArguments>(assinante, "Xamarin.SendAlert", ResponderAlerta);
                 MessagingCenter.Subscribe<Page, ActionSheetArguments>(assinante, "Xamarin.ShowActionSheet", ResponderEscolha);
@@ -115,6 +119,19 @@ namespace TorsaFen.Dispositivo
                 ultimaTela = null;
                 return 0;
             });
+        }
+
+        /// <summary>Forms.Init: the platform services, the screen and the system styles of this phone.</summary>
+        public static void IniciarForms()
+        {
+            if (formsIniciado)
+                return;
+            formsIniciado = true;
+            Device.PlatformServices = new ServicosPlataforma(Linha);
+            Device.Info = new InformacoesAparelho();
+            Device.SetIdiom(TargetIdiom.Phone);
+            Device.SetFlags(new List<string>());
+            DependencyService.Register<ISystemResourcesProvider, RecursosSistema>();
         }
 
         /// <summary>
@@ -225,6 +242,11 @@ namespace TorsaFen.Dispositivo
             var botoes = new[] { args.Destruction }.Concat(args.Buttons ?? Enumerable.Empty<string>()).Append(args.Cancel).Where(b => b != null);
             Registrar(new Alerta { Titulo = args.Title, Mensagem = "", Botoes = botoes.ToList(), Resposta = escolha });
             Linha.Enfileirar(() => args.SetResult(escolha));
+        }
+
+        internal static List<Alerta> AlertasDesde(int inicio)
+        {
+            lock (trava) return Alertas.Skip(inicio).ToList();
         }
 
         private static void Registrar(Alerta alerta)

@@ -38,29 +38,18 @@ namespace TorsaFen.Dispositivo
         public string GetMD5Hash(string input) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(input))).ToLowerInvariant();
 
         // Android's sizes in sp for the named font sizes.
-        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
         {
-            switch (size)
-            {
-                case NamedSize.Micro: return 10;
-                case NamedSize.Small: return 14;
-                case NamedSize.Medium: return 17;
-                case NamedSize.Large: return 22;
-                case NamedSize.Body: return 16;
-                case NamedSize.Caption: return 12;
-                case NamedSize.Header: return 96;
-                case NamedSize.Title: return 24;
-                case NamedSize.Subtitle: return 16;
-                default: return 14;
-            }
-        }
+            NamedSize.Micro => 10, NamedSize.Caption => 12, NamedSize.Medium => 17, NamedSize.Large => 22,
+            NamedSize.Title => 24, NamedSize.Header => 96, NamedSize.Body or NamedSize.Subtitle => 16, _ => 14,
+        };
 
         public Color GetNamedColor(string name) => Color.Default;
 
         // Nothing is drawn here, so no image is fetched.
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => Task.FromResult<Stream>(null);
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("Sem armazenamento isolado no aparelho simulado.");
+        public IIsolatedStorageFile GetUserStoreForApplication() => new ArmazenamentoAplicativo();
 
         public void OpenUriAction(Uri uri) => Aparelho.AbrirEndereco(uri);
 
@@ -70,6 +59,25 @@ namespace TorsaFen.Dispositivo
 
         // No native view measures anything: every view asks for a small fixed size.
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(100, 20));
+    }
+
+    /// <summary>The app's private storage (Forms keeps its image cache there): a folder in the app's folder.</summary>
+    internal sealed class ArmazenamentoAplicativo : IIsolatedStorageFile
+    {
+        private static string Caminho(string caminho) => Path.Combine(Aparelho.Pasta ?? Path.GetTempPath(), "armazenamento", caminho);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Caminho(path)));
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Caminho(path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Caminho(path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Caminho(path))));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+            Task.FromResult<Stream>(new FileStream(Caminho(path), mode, access, share));
     }
 
     /// <summary>A 1080×1920 phone in portrait, density 3.</summary>
