@@ -66,7 +66,7 @@ namespace TorsaFen.Dispositivo
             }
         }
 
-        /// <summary>Taps the button, bar item, list row or tappable view whose text contains the text.</summary>
+        /// <summary>Taps the button, bar item, list row, tappable view or switch ("chave TEXTO") whose text contains the text.</summary>
         public static void Tocar(string texto) => Executar(() =>
         {
             var toques = VisaoTela.Montar(PaginaTopo(), inicioAlertas).Toques;
@@ -78,7 +78,10 @@ namespace TorsaFen.Dispositivo
             toque.Value();
         });
 
-        /// <summary>Types into a field: by number (1 = first on screen) or by part of its placeholder.</summary>
+        /// <summary>
+        /// Types into a field: by number (1 = first on screen) or by part of its placeholder. The
+        /// finger enters the field, types and leaves it (Focused, then Unfocused).
+        /// </summary>
         public static void Digitar(string campo, string texto) => Executar(() =>
         {
             var entradas = VisaoTela.Montar(PaginaTopo(), inicioAlertas).Entradas;
@@ -87,7 +90,9 @@ namespace TorsaFen.Dispositivo
                 : entradas.FirstOrDefault(e => e.Key.IndexOf(campo, StringComparison.OrdinalIgnoreCase) >= 0).Value;
             if (entrada == null)
                 throw new InvalidOperationException("Campo não encontrado: " + campo);
+            ((IElementController)entrada).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
             entrada.Text = texto;
+            ((IElementController)entrada).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
         });
 
         /// <summary>Back: closes the top popup, the menu, the top modal, or pops the navigation stack.</summary>
