@@ -20,6 +20,10 @@ namespace TorsaFen.Tests
             Ambiente.Tocar("limparTodos.png");
             Ambiente.Tocar("BUSCAR LANÇAMENTOS");
             Assert.Equal("Selecione uma empresa antes de continuar.", Ambiente.UltimoAlerta);
+            var alertas = Aparelho.Alertas.Count;
+            Ambiente.Tocar("TIPO TÍTULO");
+            Assert.Equal(alertas + 1, Aparelho.Alertas.Count);
+            Assert.IsType<AprovacaoLancamentoFiltroPage>(Ambiente.Topo());
 
             Ambiente.Tocar("EMPRESA");
             Ambiente.Tocar("POSTO CENTRAL LTDA");
