@@ -115,7 +115,10 @@ namespace TorsaFen.Dispositivo
                     Linha($"{recuo}[Data] {data.Date.ToString(data.Format)}");
                     return;
                 case Switch chave:
+                    // A finger flips it; it is named by the texts beside it: "chave TEXTO".
                     Linha($"{recuo}[Chave] {(chave.IsToggled ? "ligada" : "desligada")}");
+                    var aoLado = chave.Parent == null ? "" : string.Join(" ", ((IElementController)chave.Parent).LogicalChildren.OfType<Label>().Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t)));
+                    Toques.Add(new KeyValuePair<string, Action>(("chave " + aoLado).Trim(), () => { if (chave.IsEnabled) chave.IsToggled = !chave.IsToggled; }));
                     return;
                 case ActivityIndicator indicador:
                     if (indicador.IsRunning)

@@ -431,7 +431,7 @@ namespace ServicosTalleVex
         }
 
         /// <summary>
-        /// Médias diárias do período para o combustível e a estimativa para o mês da data final.
+        /// Médias diárias do período para o combustível e a estimativa para o mês da data final; sem vendas no período, nenhuma linha.
         /// </summary>
         private JToken ProjecaoVenda(JObject p)
         {
@@ -439,6 +439,7 @@ namespace ServicosTalleVex
             var combustivel = T("combustiveis", p).FirstOrDefault(c => (long)c["Id"] == (long)p["IdCombustivel"]);
             if (combustivel == null) return new JArray();
             var vendas = Abastecimentos(p, ini, fim).Where(v => (long)v["IdCombustivel"] == (long)combustivel["Id"]).ToList();
+            if (vendas.Count == 0) return new JArray();
             decimal dias = Math.Max(1, (fim - ini).Days + 1), diasMes = DateTime.DaysInMonth(fim.Year, fim.Month);
             decimal valor = vendas.Sum(v => (decimal)v["ValorTotalVenda"]), litros = vendas.Sum(v => (decimal)v["VendaCaixaLitros"]);
             return new JArray(Novo(("Empresa", Empresa(p["IdEmpresa"])["DescricaoEmpresa"]), ("IdEmpresa", p["IdEmpresa"]), ("Mercadoria", combustivel["DescricaoCombustivel"]),
