@@ -142,7 +142,11 @@ namespace TorsaFen
         /// </summary>
         public static async Task AbrirTelaNotificacao(InformacoesNotificacao notificacao)
         {
-            if (ETipoNotificacaoMobile.None.Equals(notificacao.Tipo) == false)
+            // The user is checked before the page is built: the list view models read the user's
+            // company as they are created.
+            IUsuario usuario = ArquivosSistema.Instancia.ObterUsuarioLogado(true);
+
+            if (ETipoNotificacaoMobile.None.Equals(notificacao.Tipo) == false && usuario != null && usuario.Id > 0)
             {
                 Page paginaAbrirDiretamente = null;
 
@@ -168,13 +172,8 @@ namespace TorsaFen
 
                 if (paginaAbrirDiretamente != null)
                 {
-                    IUsuario usuario = ArquivosSistema.Instancia.ObterUsuarioLogado(true);
-
-                    if (usuario != null && usuario.Id > 0)
-                    {
-                        await Application.Current.MainPage.Navigation.PushAsync(new NotificacoesPage());
-                        await Application.Current.MainPage.Navigation.PushAsync(paginaAbrirDiretamente);
-                    }
+                    await Application.Current.MainPage.Navigation.PushAsync(new NotificacoesPage());
+                    await Application.Current.MainPage.Navigation.PushAsync(paginaAbrirDiretamente);
                 }
             }
         }
