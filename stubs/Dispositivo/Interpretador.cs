@@ -1,6 +1,7 @@
 // Stand-in for the person holding the phone: taps, typing, Back, the menu and pushes, read one per line.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Com.OneSignal;
@@ -16,7 +17,8 @@ namespace TorsaFen.Dispositivo
         /// <summary>
         /// Reads commands until the input ends: tocar TEXTO, digitar CAMPO TEXTO (CAMPO: number or part
         /// of the placeholder), voltar, menu, tela, responder sim|nao, escolher BOTAO, notificacao JSON,
-        /// abrir-notificacao JSON, galeria ARQUIVO, fora.
+        /// abrir-notificacao JSON, galeria ARQUIVO, fora, chave N, seletor N TEXTO, data N DD/MM/AAAA
+        /// (N: the switch, picker or date picker's number on screen, 1 = first).
         /// </summary>
         public static void ExecutarComandos(TextReader entrada)
         {
@@ -62,7 +64,16 @@ namespace TorsaFen.Dispositivo
                 case "abrir-notificacao": AbrirNotificacao(resto); break;
                 case "galeria": ImagemGaleria = CrossFilePicker.ArquivoEscolhido = resto.Length > 0 ? Path.GetFullPath(resto) : null; break;
                 case "fora": TocarFora(); break;
-                default: Escrever("?? comandos: tocar, digitar, voltar, menu, tela, responder, escolher, notificacao, abrir-notificacao, galeria, fora"); break;
+                case "chave": Alternar(int.Parse(resto)); break;
+                case "seletor":
+                    var seletor = resto.Split(new[] { ' ' }, 2);
+                    Selecionar(int.Parse(seletor[0]), seletor.Length > 1 ? seletor[1] : "");
+                    break;
+                case "data":
+                    var data = resto.Split(new[] { ' ' }, 2);
+                    Datar(int.Parse(data[0]), DateTime.ParseExact(data[1], "dd/MM/yyyy", CultureInfo.InvariantCulture));
+                    break;
+                default: Escrever("?? comandos: tocar, digitar, voltar, menu, tela, responder, escolher, notificacao, abrir-notificacao, galeria, fora, chave, seletor, data"); break;
             }
         }
 
@@ -89,6 +100,34 @@ namespace TorsaFen.Dispositivo
                 throw new InvalidOperationException("Campo não encontrado: " + campo);
             entrada.Text = texto;
         });
+
+        /// <summary>Turns the switch over (number: 1 = first switch on screen), as a finger does.</summary>
+        public static void Alternar(int chave) => Executar(() =>
+        {
+            var alvo = Controle<Switch>(chave);
+            if (alvo.IsEnabled)
+                alvo.IsToggled = !alvo.IsToggled;
+        });
+
+        /// <summary>Picks in the picker (number: 1 = first picker on screen) the item with that text, else the first containing it.</summary>
+        public static void Selecionar(int seletor, string texto) => Executar(() =>
+        {
+            var alvo = Controle<Picker>(seletor);
+            var itens = alvo.Items.ToList();
+            var indice = itens.FindIndex(i => string.Equals(i, texto, StringComparison.OrdinalIgnoreCase));
+            if (indice < 0)
+                indice = itens.FindIndex(i => i.IndexOf(texto, StringComparison.OrdinalIgnoreCase) >= 0);
+            if (indice < 0)
+                throw new InvalidOperationException("Item não encontrado: " + texto);
+            alvo.SelectedIndex = indice;
+        });
+
+        /// <summary>Chooses a day in the date picker (number: 1 = first date picker on screen).</summary>
+        public static void Datar(int data, DateTime dia) => Executar(() => { Controle<DatePicker>(data).Date = dia; });
+
+        private static T Controle<T>(int numero) where T : View =>
+            VisaoTela.Montar(PaginaTopo(), inicioAlertas).Controles.OfType<T>().ElementAtOrDefault(numero - 1)
+            ?? throw new InvalidOperationException(typeof(T).Name + " não encontrado: " + numero);
 
         /// <summary>Back: closes the top popup, the menu, the top modal, or pops the navigation stack.</summary>
         public static void Voltar() => Executar(async () =>

@@ -21,6 +21,9 @@ namespace TorsaFen.Dispositivo
         /// <summary>The text fields of the top layer, in screen order: label and field.</summary>
         public List<KeyValuePair<string, InputView>> Entradas { get; } = new List<KeyValuePair<string, InputView>>();
 
+        /// <summary>The switches, pickers and date pickers of the top layer, in screen order.</summary>
+        public List<View> Controles { get; } = new List<View>();
+
         public static VisaoTela Montar(Page topo, int inicioAlertas)
         {
             var visao = new VisaoTela();
@@ -47,6 +50,7 @@ namespace TorsaFen.Dispositivo
             {
                 visao.Toques.Clear();
                 visao.Entradas.Clear();
+                visao.Controles.Clear();
                 visao.Linha($"== Popup: {popup.Title} ({popup.GetType().Name})");
                 visao.Percorrer(popup, "  ");
             }
@@ -56,10 +60,9 @@ namespace TorsaFen.Dispositivo
             return visao;
         }
 
-        /// <summary>The texts of these elements and of what is inside them, joined (a tappable area).</summary>
-        private static string Textos(IEnumerable<Element> elementos)
+        /// <summary>The texts of these elements and of what is inside them, joined (a tappable area); its fields and controls go to visao.</summary>
+        private static string Textos(IEnumerable<Element> elementos, VisaoTela visao)
         {
-            var visao = new VisaoTela();
             foreach (var elemento in elementos)
                 visao.Percorrer(elemento, "");
             return visao.Junto();
@@ -82,7 +85,12 @@ namespace TorsaFen.Dispositivo
 
             if (elemento is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer toque)
             {
-                Tocavel(recuo + "[Toque] ", Rotulo(view), () => toque.SendTapped(view));
+                // Fields and controls inside the area stay usable, numbered on from those before it.
+                var interno = new VisaoTela();
+                interno.Entradas.AddRange(Entradas);
+                Tocavel(recuo + "[Toque] ", Rotulo(view, interno), () => toque.SendTapped(view));
+                Entradas.AddRange(interno.Entradas.Skip(Entradas.Count));
+                Controles.AddRange(interno.Controles);
                 return;
             }
 
@@ -109,12 +117,15 @@ namespace TorsaFen.Dispositivo
                     Campo(recuo, busca.Placeholder, busca.Text, busca);
                     return;
                 case Picker seletor:
+                    Controles.Add(seletor);
                     Linha($"{recuo}[Seletor] {seletor.Title}: {(seletor.SelectedIndex >= 0 && seletor.SelectedIndex < seletor.Items.Count ? seletor.Items[seletor.SelectedIndex] : "")}");
                     return;
                 case DatePicker data:
+                    Controles.Add(data);
                     Linha($"{recuo}[Data] {data.Date.ToString(data.Format)}");
                     return;
                 case Switch chave:
+                    Controles.Add(chave);
                     Linha($"{recuo}[Chave] {(chave.IsToggled ? "ligada" : "desligada")}");
                     return;
                 case ActivityIndicator indicador:
@@ -177,6 +188,7 @@ namespace TorsaFen.Dispositivo
             var interno = new VisaoTela();
             Tocavel(prefixo, TextoCelula(celula, interno), tocar);
             Toques.AddRange(interno.Toques);
+            Controles.AddRange(interno.Controles);
         }
 
         private static string TextoCelula(Cell celula, VisaoTela interno = null)
@@ -201,9 +213,9 @@ namespace TorsaFen.Dispositivo
         private static string Arquivo(ImageSource imagem) => (imagem as FileImageSource)?.File ?? imagem?.GetType().Name ?? "";
 
         // A tappable view is named by its texts, else by its image, else by its type.
-        private static string Rotulo(View view)
+        private static string Rotulo(View view, VisaoTela interno)
         {
-            var rotulo = view is Label label ? label.Text : Textos(((IElementController)view).LogicalChildren);
+            var rotulo = view is Label label ? label.Text : Textos(((IElementController)view).LogicalChildren, interno);
             if (string.IsNullOrEmpty(rotulo))
                 rotulo = Arquivo(view.GetType().GetProperty("Source")?.GetValue(view) as ImageSource);
             return string.IsNullOrEmpty(rotulo) ? view.GetType().Name : rotulo;
