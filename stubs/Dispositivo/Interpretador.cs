@@ -1,6 +1,7 @@
 // Stand-in for the person holding the phone: taps, typing, Back, the menu and pushes, read one per line.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Com.OneSignal;
@@ -15,7 +16,7 @@ namespace TorsaFen.Dispositivo
     {
         /// <summary>
         /// Reads commands until the input ends: tocar TEXTO, digitar CAMPO TEXTO (CAMPO: number or part
-        /// of the placeholder), voltar, menu, tela, responder sim|nao, escolher BOTAO, notificacao JSON,
+        /// of the placeholder), data NUMERO DD/MM/AAAA, voltar, menu, tela, responder sim|nao, escolher BOTAO, notificacao JSON,
         /// abrir-notificacao JSON, galeria ARQUIVO, fora.
         /// </summary>
         public static void ExecutarComandos(TextReader entrada)
@@ -54,6 +55,10 @@ namespace TorsaFen.Dispositivo
                     var partes = resto.Split(new[] { ' ' }, 2);
                     Digitar(partes[0], partes.Length > 1 ? partes[1] : "");
                     break;
+                case "data":
+                    var data = resto.Split(new[] { ' ' }, 2);
+                    EscolherData(int.Parse(data[0]), DateTime.ParseExact(data.Length > 1 ? data[1] : "", "dd/MM/yyyy", CultureInfo.InvariantCulture));
+                    break;
                 case "voltar": Voltar(); break;
                 case "menu": AbrirMenu(); break;
                 case "responder": ProximaResposta(resto == "sim"); break;
@@ -62,7 +67,7 @@ namespace TorsaFen.Dispositivo
                 case "abrir-notificacao": AbrirNotificacao(resto); break;
                 case "galeria": ImagemGaleria = CrossFilePicker.ArquivoEscolhido = resto.Length > 0 ? Path.GetFullPath(resto) : null; break;
                 case "fora": TocarFora(); break;
-                default: Escrever("?? comandos: tocar, digitar, voltar, menu, tela, responder, escolher, notificacao, abrir-notificacao, galeria, fora"); break;
+                default: Escrever("?? comandos: tocar, digitar, data, voltar, menu, tela, responder, escolher, notificacao, abrir-notificacao, galeria, fora"); break;
             }
         }
 
@@ -88,6 +93,15 @@ namespace TorsaFen.Dispositivo
             if (entrada == null)
                 throw new InvalidOperationException("Campo não encontrado: " + campo);
             entrada.Text = texto;
+        });
+
+        /// <summary>Picks a date in a date picker: by number (1 = first on screen).</summary>
+        public static void EscolherData(int numero, DateTime data) => Executar(() =>
+        {
+            var datas = VisaoTela.Montar(PaginaTopo(), inicioAlertas).Datas;
+            if (numero < 1 || numero > datas.Count)
+                throw new InvalidOperationException("Data não encontrada: " + numero);
+            datas[numero - 1].Date = data;
         });
 
         /// <summary>Back: closes the top popup, the menu, the top modal, or pops the navigation stack.</summary>

@@ -21,6 +21,9 @@ namespace TorsaFen.Dispositivo
         /// <summary>The text fields of the top layer, in screen order: label and field.</summary>
         public List<KeyValuePair<string, InputView>> Entradas { get; } = new List<KeyValuePair<string, InputView>>();
 
+        /// <summary>The date pickers of the top layer, in screen order.</summary>
+        public List<DatePicker> Datas { get; } = new List<DatePicker>();
+
         public static VisaoTela Montar(Page topo, int inicioAlertas)
         {
             var visao = new VisaoTela();
@@ -47,6 +50,7 @@ namespace TorsaFen.Dispositivo
             {
                 visao.Toques.Clear();
                 visao.Entradas.Clear();
+                visao.Datas.Clear();
                 visao.Linha($"== Popup: {popup.Title} ({popup.GetType().Name})");
                 visao.Percorrer(popup, "  ");
             }
@@ -112,7 +116,8 @@ namespace TorsaFen.Dispositivo
                     Linha($"{recuo}[Seletor] {seletor.Title}: {(seletor.SelectedIndex >= 0 && seletor.SelectedIndex < seletor.Items.Count ? seletor.Items[seletor.SelectedIndex] : "")}");
                     return;
                 case DatePicker data:
-                    Linha($"{recuo}[Data] {data.Date.ToString(data.Format)}");
+                    Datas.Add(data);
+                    Linha($"{recuo}[Data {Datas.Count}] {data.Date.ToString(data.Format)}");
                     return;
                 case Switch chave:
                     Linha($"{recuo}[Chave] {(chave.IsToggled ? "ligada" : "desligada")}");
