@@ -16,8 +16,8 @@ namespace TorsaFen.Dispositivo
     {
         /// <summary>
         /// Reads commands until the input ends: tocar TEXTO, digitar CAMPO TEXTO (CAMPO: number or part
-        /// of the placeholder), data NUMERO DD/MM/AAAA, voltar, menu, tela, responder sim|nao, escolher BOTAO, notificacao JSON,
-        /// abrir-notificacao JSON, galeria ARQUIVO, fora.
+        /// of the placeholder), data NUMERO DD/MM/AAAA, voltar, menu, tela, responder sim|nao, escolher
+        /// BOTAO, notificacao JSON, abrir-notificacao JSON, galeria ARQUIVO, fora.
         /// </summary>
         public static void ExecutarComandos(TextReader entrada)
         {
