@@ -89,6 +89,14 @@ namespace TorsaFen.Tests
             return usuario;
         }
 
+        /// <summary>Abre o menu lateral e toca a opção.</summary>
+        public static void PeloMenu(string opcao)
+        {
+            Aparelho.AbrirMenu();
+            Aparelho.AguardarOcioso();
+            Tocar(opcao);
+        }
+
         /// <summary>Toca e espera o aplicativo terminar o que o toque começou.</summary>
         public static void Tocar(string texto)
         {

@@ -124,7 +124,7 @@ namespace TorsaFen.Tests
         {
             Ambiente.Ligar(Ambiente.CnpjCentral);
             Ambiente.Entrar("admin", "1234");
-            AbrirMenu("Liberação de Crédito");
+            Ambiente.PeloMenu("Liberação de Crédito");
             // A ação 2 pede a senha de um usuário com a permissão.
             Assert.Contains("SenhaPerfilAcessoPage", Aparelho.Tela());
             Ambiente.Digitar("Login", "gerente");
@@ -163,7 +163,7 @@ namespace TorsaFen.Tests
             Ambiente.Ligar(Ambiente.CnpjCentral);
             Ambiente.Entrar("gerente", "4321");
             // Sem senha para quem tem a permissão sem senha.
-            AbrirMenu("Liberação de Crédito");
+            Ambiente.PeloMenu("Liberação de Crédito");
             Ambiente.Tocar("MARIA OLIVEIRA");
 
             var tela = Aparelho.Tela();
@@ -185,7 +185,7 @@ namespace TorsaFen.Tests
         {
             Ambiente.Ligar(Ambiente.CnpjCentral);
             Ambiente.Entrar("gerente", "4321");
-            AbrirMenu("Liberação de Crédito");
+            Ambiente.PeloMenu("Liberação de Crédito");
             Ambiente.Tocar("JOAO DA SILVA");
             lock (Ambiente.Servidor.Dados) Parceiro(12).Remove();
 
@@ -203,15 +203,8 @@ namespace TorsaFen.Tests
                 foreach (var lancamento in Lancamentos())
                     lancamento["Solicitacao"] = DateTime.Today.ToString("yyyy-MM-ddT08:00:00");
             Ambiente.Entrar("admin", "1234");
-            AbrirMenu("Aprovação de Lançamentos");
+            Ambiente.PeloMenu("Aprovação de Lançamentos");
             Assert.IsType<AprovacaoLancamentoFiltroPage>(Ambiente.Topo());
-        }
-
-        private static void AbrirMenu(string opcao)
-        {
-            Aparelho.AbrirMenu();
-            Aparelho.AguardarOcioso();
-            Ambiente.Tocar(opcao);
         }
 
         private static List<JObject> Lancamentos() => ((JArray)Ambiente.Servidor.Dados["lancamentos"]).Cast<JObject>().ToList();

@@ -122,7 +122,7 @@ namespace TorsaFen.Tests
             Ambiente.Ligar(Ambiente.CnpjCentral);
             Ambiente.Entrar("admin", "1234");
 
-            Menu("Trocar Empresa");
+            Ambiente.PeloMenu("Trocar Empresa");
 
             Assert.IsType<SelecaoEmpresaPadraoPage>(Ambiente.Topo());
             Assert.Contains("POSTO CENTRAL LTDA | 11.222.333/0001-81", Aparelho.Tela());
@@ -135,7 +135,7 @@ namespace TorsaFen.Tests
             Ambiente.Ligar(Ambiente.CnpjCentral);
             Ambiente.Entrar("admin", "1234");
 
-            Menu("Sair");
+            Ambiente.PeloMenu("Sair");
 
             Assert.IsType<LoginPage>(Ambiente.Topo());
             Assert.Equal("null", Arquivo("usuarioLogado.txt"));
@@ -149,7 +149,7 @@ namespace TorsaFen.Tests
             Ambiente.Ligar(Ambiente.CnpjCentral);
             Ambiente.Entrar("admin", "1234");
 
-            Menu("Liberação de Crédito");
+            Ambiente.PeloMenu("Liberação de Crédito");
             Assert.Contains("PERFIL DE ACESSO", Aparelho.Tela());
 
             Ambiente.Tocar("CONFIRMAR");
@@ -265,7 +265,7 @@ namespace TorsaFen.Tests
             Ambiente.Entrar("admin", "1234");
             Ambiente.Servidor.Dispose();
 
-            Menu("Trocar Empresa");
+            Ambiente.PeloMenu("Trocar Empresa");
             Assert.IsType<MensagemErroPage>(Ambiente.Topo());
 
             Ambiente.Tocar("OK");
@@ -277,7 +277,7 @@ namespace TorsaFen.Tests
         {
             Ambiente.Ligar(Ambiente.CnpjCentral);
             Ambiente.Entrar("admin", "1234");
-            Menu("Liberação de Crédito");
+            Ambiente.PeloMenu("Liberação de Crédito");
             Ambiente.Servidor.Dispose();
 
             Confirmar("gerente", "4321");
@@ -312,13 +312,6 @@ namespace TorsaFen.Tests
             Ambiente.Digitar("Login", login);
             Ambiente.Digitar("Senha", senha);
             Ambiente.Tocar("CONFIRMAR");
-        }
-
-        private static void Menu(string opcao)
-        {
-            Aparelho.AbrirMenu();
-            Aparelho.AguardarOcioso();
-            Ambiente.Tocar(opcao);
         }
 
         private static string Arquivo(string nome) => File.ReadAllText(Path.Combine(Ambiente.Pasta, nome));

@@ -227,8 +227,7 @@ namespace TorsaFen.Tests
         /// <summary>Menu lateral → Notificações.</summary>
         private static void AbrirNotificacoes()
         {
-            Aparelho.AbrirMenu();
-            Ambiente.Tocar("Notificações");
+            Ambiente.PeloMenu("Notificações");
         }
 
         /// <summary>Abre a lista pela tela de notificações, lê a tela e volta a ela.</summary>

@@ -306,8 +306,7 @@ namespace TorsaFen.Tests
         /// <summary>Abre o menu lateral, toca a opção e devolve a página no topo.</summary>
         private static Page PeloMenu(string opcao)
         {
-            Aparelho.AbrirMenu();
-            Ambiente.Tocar(opcao);
+            Ambiente.PeloMenu(opcao);
             var topo = Ambiente.Topo();
             if (!(topo is MainPage) && !(topo is LoginPage))
                 Aparelho.Voltar();

@@ -255,9 +255,7 @@ namespace TorsaFen.Tests
         {
             Ambiente.Ligar(Ambiente.CnpjCentral);
             Ambiente.Entrar("admin", "1234");
-            Aparelho.AbrirMenu();
-            Aparelho.AguardarOcioso();
-            Ambiente.Tocar("Relatórios");
+            Ambiente.PeloMenu("Relatórios");
             if (relatorio != null)
                 Ambiente.Tocar(relatorio);
         }
@@ -265,12 +263,8 @@ namespace TorsaFen.Tests
         /// <summary>O usuário escolhe as datas nos dois DatePickers do filtro.</summary>
         private static void Periodo(DateTime inicio, DateTime fim)
         {
-            Aparelho.Executar(() =>
-            {
-                var datas = Elementos(Ambiente.Topo()).OfType<DatePicker>().ToList();
-                datas[0].Date = inicio;
-                datas[1].Date = fim;
-            });
+            Aparelho.Datar(1, inicio);
+            Aparelho.Datar(2, fim);
             Aparelho.AguardarOcioso();
         }
 

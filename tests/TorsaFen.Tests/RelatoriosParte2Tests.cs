@@ -304,8 +304,7 @@ namespace TorsaFen.Tests
         /// <summary>Menu, Relatórios e (se dado) o relatório.</summary>
         private static void AbrirDoMenu(string relatorio)
         {
-            Aparelho.AbrirMenu();
-            Ambiente.Tocar("Relatórios");
+            Ambiente.PeloMenu("Relatórios");
             if (relatorio != null)
                 Ambiente.Tocar(relatorio);
         }
@@ -313,12 +312,9 @@ namespace TorsaFen.Tests
         /// <summary>O dedo escolhe o dia em cada seletor de data da tela (início e término).</summary>
         private static void Datas(params DateTime[] dias)
         {
-            var datas = Controles<DatePicker>();
-            for (int i = 0; i < dias.Length && i < datas.Count; i++)
+            for (int i = 0; i < dias.Length; i++)
             {
-                var data = datas[i];
-                var dia = dias[i];
-                Aparelho.Executar(() => data.Date = dia);
+                Aparelho.Datar(i + 1, dias[i]);
             }
             Aparelho.AguardarOcioso();
         }
@@ -326,8 +322,7 @@ namespace TorsaFen.Tests
         /// <summary>O dedo escolhe no seletor (1 = o primeiro da tela) o item que contém o texto.</summary>
         private static void Escolher(int seletor, string texto)
         {
-            var alvo = Controles<Picker>()[seletor - 1];
-            Aparelho.Executar(() => alvo.SelectedIndex = alvo.Items.ToList().FindIndex(i => i.Contains(texto)));
+            Aparelho.Selecionar(seletor, texto);
             Aparelho.AguardarOcioso();
         }
 

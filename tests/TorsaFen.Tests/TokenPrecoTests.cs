@@ -189,8 +189,7 @@ namespace TorsaFen.Tests
         {
             Ambiente.Ligar(Ambiente.CnpjCentral);
             Ambiente.Entrar("admin", "1234");
-            Aparelho.AbrirMenu();
-            Ambiente.Tocar(item);
+            Ambiente.PeloMenu(item);
         }
 
         private static void Controle(Action acao)
