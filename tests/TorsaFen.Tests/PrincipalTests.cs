@@ -36,10 +36,11 @@ namespace TorsaFen.Tests
             Assert.Contains("R$ 1.063,30", hoje);                       // faturamento
             Assert.Contains("14,35 %", hoje);                           // margem
             Assert.Contains("GASOLINA COMUM | 12.700,000", hoje);       // estoque
-            Assert.Contains("DINHEIRO | 0,00% | R$ 520,00", hoje);      // finalizadoras
+            Assert.Contains("DINHEIRO | R$ 520,00", hoje);              // finalizadoras, sem participação
             Assert.Contains("R$ 1.594,00", hoje);                       //   e o total
             Assert.Contains("RECEITA | R$ 1.700,00", hoje);             // despesas e receitas
-            Assert.Contains("A PAGAR | 0,00% | R$12.875,00", hoje);     // contas
+            Assert.Contains("A RECEBER | 5,71% | R$779,00", hoje);      // contas e suas participações
+            Assert.Contains("A PAGAR | 94,29% | R$12.875,00", hoje);
             Assert.Contains("4º... | DEMAIS PRODUTOS | R$ 9,00", hoje); // produtos
             Assert.Contains("DIESEL S10 | 100,000 LTs | R$ 629,00", hoje);
             Assert.Contains("170,000LTs", hoje);
@@ -51,6 +52,7 @@ namespace TorsaFen.Tests
             Assert.Contains("R$ 3.327,70", semana);
             Assert.Contains("R$ 2.494,45", semana);
             Assert.Contains("530,000LTs", semana);
+            Assert.Contains("A PAGAR | 97,81% | R$57.275,00", semana);
             Assert.DoesNotContain("R$ 1.063,30", semana);
             Assert.Equal("#008BD7", Home().CorBotaoSemana);
             Assert.Equal("Gray", Home().CorBotaoHoje);

@@ -84,11 +84,11 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
 
                             foreach(var contas in contasPagarReceber)
                             {
-                                    ContasPagarReceber.Add(contas);
                                     // Share of the overall total, for example 250 out of 1000
-                                    // gives 25. It is set after Add, on the same object the list
-                                    // holds.
+                                    // gives 25. It is set before Add, since the row's cell is made
+                                    // at the Add and the row raises no change.
                                     contas.Porcentagem = (float)((contas.TotalTitulo * 100) / totalContasPagarReceber);
+                                    ContasPagarReceber.Add(contas);
                                     EntidadesContasPagarReceber.Add(new Entry(contas.Porcentagem) { Color = SKColor.Parse(contas.CorProxy), ValueLabel = contas.PorcentagemProxy });
                             }
 
