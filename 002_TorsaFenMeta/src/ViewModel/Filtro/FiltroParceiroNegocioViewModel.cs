@@ -26,7 +26,7 @@ namespace TorsaFen.Meta.ViewModel.Filtro
 
         /// <summary>
         /// Derived value, never stored. With 3 partners and 2 ticked it reads false; the setter
-        /// ticks or unticks every partner.
+        /// ticks or unticks every partner, unless the value is already what it reads.
         /// </summary>
         public bool SelecionarTodos
         {
@@ -45,6 +45,9 @@ namespace TorsaFen.Meta.ViewModel.Filtro
             }
             set
             {
+                if (value == this.SelecionarTodos)
+                    return;
+
                 foreach (var item in this.Parceiros)
                 {
                     item.Selecionado = value;

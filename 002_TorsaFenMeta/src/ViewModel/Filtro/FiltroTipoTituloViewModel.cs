@@ -21,8 +21,8 @@ namespace TorsaFen.Meta.ViewModel.Filtro
 
         /// <summary>
         /// False on an empty list, so the "select all" box is never shown ticked when there is
-        /// nothing to select. Setting it changes every item, and each change raises the item events
-        /// hooked up while loading.
+        /// nothing to select. Setting it to another value than it reads changes every item, and each
+        /// change raises the item events hooked up while loading.
         /// </summary>
         public bool SelecionarTodos
         {
@@ -41,6 +41,9 @@ namespace TorsaFen.Meta.ViewModel.Filtro
             }
             set
             {
+                if (value == SelecionarTodos)
+                    return;
+
                 foreach (var item in TiposTitulo)
                     item.Selecionado = value;
             }
