@@ -242,14 +242,15 @@ namespace TorsaFen.Tests
             Ambiente.Tocar("PARCEIROS");
             Chave("TODOS");
             Chave("JOAO DA SILVA");
-            var marcados = new[] { "TODOS | [Chave] desligada", "- DISTRIBUIDORA PETRO SUL S/A | [Chave] ligada",
-                "- JOAO DA SILVA | [Chave] desligada", "- MARIA OLIVEIRA ME | [Chave] ligada", "- TRANSPORTADORA ALFA LTDA | [Chave] ligada" };
-            Assert.All(marcados, m => Assert.Contains(m, Linhas()));
+            var marcados = new[] { "DISTRIBUIDORA PETRO SUL S/A | [Chave] ligada", "JOAO DA SILVA | [Chave] desligada",
+                "MARIA OLIVEIRA ME | [Chave] ligada", "TRANSPORTADORA ALFA LTDA | [Chave] ligada" };
+            Assert.Equal(marcados, LinhasDaLista());
+            Assert.Contains("TODOS\n  [Chave] desligada", Aparelho.Tela());
 
             // Reaberto, o seletor mostra os mesmos três; a busca deixa de fora os títulos de JOAO.
             Ambiente.Tocar("SELECIONAR");
             Ambiente.Tocar("PARCEIROS");
-            Assert.All(marcados, m => Assert.Contains(m, Linhas()));
+            Assert.Equal(marcados, LinhasDaLista());
             Ambiente.Tocar("SELECIONAR");
             Ambiente.Tocar("BUSCAR CONTAS");
             Assert.Equal(new[] { "A RECEBER | R$629,00", "A PAGAR | R$12.875,00" }, LinhasDaLista());
@@ -258,9 +259,9 @@ namespace TorsaFen.Tests
             Ambiente.Tocar("TIPO TÍTULO");
             Chave("TODOS");
             Chave("CARTÃO");
-            Assert.Contains("TODOS | [Chave] desligada", Linhas());
-            Assert.Contains("- CARTÃO | [Chave] desligada", Linhas());
-            Assert.Equal(8, Linhas().Count(l => l.EndsWith("[Chave] ligada")));
+            Assert.Contains("TODOS\n  [Chave] desligada", Aparelho.Tela());
+            Assert.Contains("CARTÃO | [Chave] desligada", LinhasDaLista());
+            Assert.Equal(8, LinhasDaLista().Count(l => l.EndsWith("[Chave] ligada")));
         }
 
         [Fact]
@@ -322,10 +323,6 @@ namespace TorsaFen.Tests
             return linhas.Skip(inicio + 1).TakeWhile(l => l.StartsWith(new string(' ', recuo + 2) + "- "))
                 .Select(l => l.Trim().Substring(2)).ToList();
         }
-
-        /// <summary>As linhas da tela sem recuo; um texto e a chave abaixo dele ficam numa linha só.</summary>
-        private static List<string> Linhas() =>
-            Aparelho.Tela().Replace("\n  [Chave]", " | [Chave]").Split('\n').Select(l => l.Trim()).ToList();
 
         /// <summary>A página e tudo o que está nela, inclusive as células das listas.</summary>
         private static IEnumerable<Element> Elementos(Element elemento)
