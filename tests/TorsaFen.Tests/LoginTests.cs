@@ -2,11 +2,16 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
+using Com.OneSignal;
 using Newtonsoft.Json.Linq;
+using SQLite;
 using TorsaFen.Dispositivo;
 using TorsaFen.Meta.Arquivo;
+using TorsaFen.Meta.Cliente;
 using TorsaFen.Meta.View;
 using TorsaFen.Meta.View.Login;
 using TorsaFen.Meta.View.Monitoramento;
@@ -256,6 +261,42 @@ namespace TorsaFen.Tests
             Ambiente.Tocar("ATUALIZAR TOKEN");
 
             Assert.IsType<MainPage>(Ambiente.Topo());
+        }
+
+        [Fact]
+        public void TokenNovoDoPushSubstituiOTokenGuardado()
+        {
+            Ambiente.Ligar();
+            var identificacao = Aparelho.Executar(() => ArquivosSistema.Instancia.Banco.RepositorioDispositivo.PegarTokenIdentificacaoDispositivo());
+            using (var conexao = new SQLiteConnection(Path.Combine(Ambiente.Pasta, "DB_TalleVex.db3")))
+                conexao.Execute("UPDATE IdentificacaoDispositivo SET Token = ?", "antigo");
+
+            // Na próxima partida o serviço de push entrega outro token.
+            Ambiente.Reiniciar();
+
+            // A mesma identificação, com o token do push.
+            Assert.Equal(identificacao, Aparelho.Executar(() => ArquivosSistema.Instancia.Banco.RepositorioDispositivo.PegarTokenIdentificacaoDispositivo()));
+            Assert.EndsWith("Token: " + OneSignal.Current.PushToken, identificacao);
+        }
+
+        [Fact]
+        public void PerfilSemRespostaNoPrazoNaoLiberaTodasAsAcoes()
+        {
+            Ambiente.Ligar(Ambiente.CnpjCentral);
+            var usuario = Ambiente.Entrar("admin", "1234");
+
+            // Um servidor que aceita a conexão e não responde: o pedido do perfil esgota o tempo.
+            var mudo = new TcpListener(IPAddress.Loopback, 0);
+            mudo.Start();
+            try
+            {
+                Environment.SetEnvironmentVariable("TORSAFEN_SERVIDOR", $"http://127.0.0.1:{((IPEndPoint)mudo.LocalEndpoint).Port}/ServicosTalleVex/");
+                Assert.ThrowsAny<OperationCanceledException>(() => FactoryClienteRest.Instancia.Login.ObterPerfilUsuarioLogado(usuario).GetAwaiter().GetResult());
+            }
+            finally
+            {
+                mudo.Stop();
+            }
         }
 
         [Fact]

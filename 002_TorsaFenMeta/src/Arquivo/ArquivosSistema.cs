@@ -245,9 +245,10 @@ namespace TorsaFen.Meta.Arquivo
             }
             catch (Exception)
             {
-                // A read or parse failure overwrites the stored user with null. The method still
-                // returns the factory's user from before the attempt.
+                // A read or parse failure overwrites the stored user with null, and null is
+                // returned.
                 GerarUsuarioLogado(null);
+                usuarioLogado = null;
             }
             return usuarioLogado;
         }

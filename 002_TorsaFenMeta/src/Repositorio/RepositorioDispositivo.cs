@@ -138,14 +138,15 @@ namespace TorsaFen.Meta.Repositorio
 
         private void InsertOrUpdate(IdentificacaoDispositivo dispositivo)
         {
-            if (FoiRegistrado(dispositivo.Token))
+            // O aparelho guarda uma só linha: um token novo atualiza a identificação já guardada.
+            if (FoiRegistrado(dispositivo.Token) || !string.IsNullOrEmpty(dispositivo.Identificacao))
             {
-                this.Conexao.UpdateAsync(dispositivo);
+                this.Conexao.UpdateAsync(dispositivo).Wait();
             }
             else
             {
                 dispositivo.Identificacao = System.Guid.NewGuid().ToString();
-                this.Conexao.InsertAsync(dispositivo);
+                this.Conexao.InsertAsync(dispositivo).Wait();
             }
         }
     }

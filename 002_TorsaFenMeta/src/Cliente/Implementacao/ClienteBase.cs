@@ -75,7 +75,7 @@ namespace TorsaFen.Meta.Cliente.Implementacao
         {
             string chaveAplicativo = ArquivosSistema.Instancia.ObterChaveAplicativo();
 
-            return new Uri(string.Format("{0}ExecutarJson?identificador={1}&cnpj={2}&acao={3}&json={4}", ClienteBase.EnderecoServidor, chaveAplicativo, cnpj, (long)acao, parametro));
+            return new Uri(string.Format("{0}ExecutarJson?identificador={1}&cnpj={2}&acao={3}&json={4}", ClienteBase.EnderecoServidor, chaveAplicativo, cnpj, (long)acao, Uri.EscapeDataString(parametro)));
         }
 
         protected async Task<T> TratarRetornoOperacao<T>(HttpResponseMessage response)

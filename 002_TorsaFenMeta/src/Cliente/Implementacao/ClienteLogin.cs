@@ -81,7 +81,9 @@ namespace TorsaFen.Meta.Cliente.Implementacao
                     return await TratarRetornoOperacao< IList<PerfilAcaoTalleVex>>(response);
                 }
             }
-            catch (System.OperationCanceledException ex)
+            // Servidor sem a operação de perfil: todas as ações liberadas. O tempo esgotado
+            // (TaskCanceledException) segue como os outros erros.
+            catch (System.OperationCanceledException ex) when (!(ex is TaskCanceledException))
             {
                 IList<PerfilAcaoTalleVex> perfils = new List<PerfilAcaoTalleVex>();
 

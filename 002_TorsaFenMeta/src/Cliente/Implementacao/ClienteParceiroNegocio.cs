@@ -48,9 +48,9 @@ namespace TorsaFen.Meta.Cliente.Implementacao
                     return await TratarRetornoOperacao<IList<ParceiroNegocio>>(response);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return new List<ParceiroNegocio>();
+                throw new SystemException("Ocorreu um erro ao buscar os Parceiros de Negócio no Meta Server Global. Por favor, entre em contato com o Suporte da Lumaris Sistemas.\nMotivo: " + ex.Message);
             }
         }
 

@@ -307,7 +307,7 @@ namespace TorsaFen.Meta.Utilitarios.Extensions
             {
                 if (texto.Length > 10)
                     return texto.Insert(0, "(").Insert(3, ")").Insert(4, " ").Insert(10, "-");
-                else
+                else if (texto.Length > 5)
                     return texto.Insert(0, "(").Insert(3, ")").Insert(4, " ").Insert(9, "-");
             }
 

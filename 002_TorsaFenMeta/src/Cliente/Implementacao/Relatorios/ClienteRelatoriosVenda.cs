@@ -242,13 +242,11 @@ namespace TorsaFen.Meta.Cliente.Implementacao.Relatorios
                 {
                     // Each attendant's share of the total quantity is calculated on the client.
                     // With quantities 30, 50 and 20 the total is 100, so the shares are 30, 50 and
-                    // 20.
+                    // 20. A zero total gives every attendant a zero share.
+                    var total = result.Sum(x => x.QuantidadeVendida);
                     foreach (var r in result)
                     {
-                        // The total is summed again for every row, which makes the loop quadratic
-                        // in the number of attendants. If every quantity is zero, this divides by
-                        // zero, and the result depends on the numeric type of QuantidadeVendida.
-                        r.Percentual = (r.QuantidadeVendida * 100) / result.Sum(x => x.QuantidadeVendida);
+                        r.Percentual = total == 0 ? 0 : (r.QuantidadeVendida * 100) / total;
                     }
 
                     // The result is returned sorted by share with the largest first, so the
