@@ -9,6 +9,7 @@ namespace TorsaFen.Meta.Controls
         public ListViewPersonalizado(ListViewCachingStrategy strategy)
             : base(strategy)
         {
+            Inicializar();
         }
 
         /// <summary>
@@ -17,7 +18,6 @@ namespace TorsaFen.Meta.Controls
         public ListViewPersonalizado()
             : this(strategy: ListViewCachingStrategy.RecycleElement)
         {
-            Inicializar();
         }
 
         #region Atributos
