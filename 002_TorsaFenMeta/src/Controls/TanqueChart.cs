@@ -24,6 +24,8 @@ namespace TorsaFen.Meta.Controls
             var lineSize = LineSize < 0 ? minSpace / ((Entries.Count() + 1) * 2) : LineSize;
             var radius = lineSize * 4F;
             var entradaGrafico = Entries.FirstOrDefault();
+            // With no entry yet (data not loaded) only the background is drawn.
+            if (entradaGrafico == null) return;
             DrawChart(canvas, entradaGrafico, radius, cx, cy, lineSize);
             DrawCaption(canvas, cx, cy, radius);
 
