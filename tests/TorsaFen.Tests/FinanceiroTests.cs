@@ -181,6 +181,22 @@ namespace TorsaFen.Tests
         }
 
         [Fact]
+        public void BuscaDeParceirosCanceladaMostraTodosDeNovo()
+        {
+            Ambiente.Ligar(Ambiente.CnpjCentral);
+            Ambiente.Entrar("gerente", "4321");
+            Ambiente.PeloMenu("Liberação de Crédito");
+            var todos = Linhas();
+            Ambiente.Digitar("Filtro", "MARIA");
+            Assert.Equal(new[] { "MARIA OLIVEIRA ME" }, Linhas());
+
+            // Cancelar a busca deixa o texto nulo.
+            Ambiente.Digitar("Filtro", null);
+
+            Assert.Equal(todos, Linhas());
+        }
+
+        [Fact]
         public void ServidorRecusaAAlteracaoDoCredito()
         {
             Ambiente.Ligar(Ambiente.CnpjCentral);

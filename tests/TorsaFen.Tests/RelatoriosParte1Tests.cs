@@ -135,6 +135,25 @@ namespace TorsaFen.Tests
         }
 
         [Fact]
+        public void BuscaDeMercadoriasCanceladaMostraTodasDeNovo()
+        {
+            AbrirRelatorio("Informações de Mercadoria");
+            Ambiente.Tocar("GRUPO");
+            Ambiente.Tocar("CONVENIENCIA");
+            Ambiente.Tocar("SUB-GRUPO");
+            Chave("BEBIDAS");
+            Ambiente.Tocar("SELECIONAR");
+            Ambiente.Tocar("BUSCAR MERCADORIAS");
+            Ambiente.Digitar("Filtro", "AGUA");
+            Assert.Single(LinhasDaLista());
+
+            // Cancelar a busca deixa o texto nulo.
+            Ambiente.Digitar("Filtro", null);
+
+            Assert.Equal(2, LinhasDaLista().Count);
+        }
+
+        [Fact]
         public void ParceiroSemMovimentacaoConformeOsDiasInformados()
         {
             AbrirRelatorio("Parceiro Sem Movimentação");

@@ -40,6 +40,19 @@ namespace TorsaFen.Tests
         }
 
         [Fact]
+        public void ProdutoSemGiroComABuscaCanceladaMostraTodosDeNovo()
+        {
+            AbrirRelatorio("Produto Sem Giro");
+            Ambiente.Tocar("BUSCAR PRODUTOS");
+            Ambiente.Digitar("Filtro", "ADITIVO");
+
+            // Cancelar a busca deixa o texto nulo.
+            Ambiente.Digitar("Filtro", null);
+
+            Assert.Equal(new[] { "1 | ADITIVO RADIADOR 1L", "2 | CHOCOLATE BARRA 90G" }, Linhas());
+        }
+
+        [Fact]
         public void ProjecaoDeVendaMostraOCombustivelNoPeriodoDoFiltro()
         {
             AbrirRelatorio("Projeção de Venda");

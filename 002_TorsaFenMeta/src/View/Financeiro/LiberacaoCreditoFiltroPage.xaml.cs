@@ -15,11 +15,12 @@ namespace TorsaFen.Meta.View.Financeiro
 
         /// <summary>
         /// Wired to the SearchBar's TextChanged in the XAML. Each keystroke refilters the partners,
-        /// passing the text upper-cased with the current culture.
+        /// passing the text upper-cased with the current culture; a cleared bar (null) passes the
+        /// empty text.
         /// </summary>
         void EventoTextChanged(object sender, Xamarin.Forms.TextChangedEventArgs e) 
         {
-            (BindingContext as LiberacaoCreditoFiltroViewModel).FiltrarParceitos(e.NewTextValue.ToUpper());
+            (BindingContext as LiberacaoCreditoFiltroViewModel).FiltrarParceitos((e.NewTextValue ?? string.Empty).ToUpper());
         }
     }
 }

@@ -19,8 +19,9 @@ namespace TorsaFen.Meta.View.Relatorios
         {
             var vm = BindingContext as ProdutoSemGiroResultadoViewModel;
             // Upper-casing the search text means FiltrarMercadorias gets upper-case input. If
-            // BindingContext is not this view model, vm is null and this call throws.
-            vm.FiltrarMercadorias(e.NewTextValue.ToUpper());
+            // BindingContext is not this view model, vm is null and this call throws. A cleared
+            // bar (null) passes the empty text.
+            vm.FiltrarMercadorias((e.NewTextValue ?? string.Empty).ToUpper());
         }
     }
 }

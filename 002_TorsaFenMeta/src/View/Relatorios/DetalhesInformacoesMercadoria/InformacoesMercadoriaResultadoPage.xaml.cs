@@ -20,8 +20,9 @@ namespace TorsaFen.Meta.View.Relatorios.DetalhesInformacoesMercadoria
         {
             var viewModel = BindingContext as InformacoesMercadoriaResultadoViewModel;
             // The filter text is passed upper-cased, so matching in FiltrarMercadorias is
-            // case-insensitive only if the item descriptions it compares are upper-case too.
-            viewModel.FiltrarMercadorias(e.NewTextValue.ToUpper());
+            // case-insensitive only if the item descriptions it compares are upper-case too. A
+            // cleared bar (null) filters by the empty text, which shows the whole list again.
+            viewModel.FiltrarMercadorias((e.NewTextValue ?? string.Empty).ToUpper());
         }
     }
 }
