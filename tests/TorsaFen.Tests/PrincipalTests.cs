@@ -283,6 +283,21 @@ namespace TorsaFen.Tests
         }
 
         [Fact]
+        public void FotoQueNaoSeLeAvisaNaSelecao()
+        {
+            Ambiente.Ligar(Ambiente.CnpjCentral);
+            Ambiente.Entrar("admin", "1234");
+            Aparelho.ImagemGaleria = Path.Combine(Ambiente.Pasta, "danificada.jpg");
+            File.WriteAllText(Aparelho.ImagemGaleria, "foto danificada");
+
+            Ambiente.Tocar("sem_foto.jpg");
+            Ambiente.Tocar("SELECIONAR");
+
+            Assert.StartsWith("Desculpe, ocorreu um erro ao selecionar a foto.", Ambiente.UltimoAlerta);
+            Assert.Empty(Aparelho.Erros);
+        }
+
+        [Fact]
         public void CicloForaDoInicioNaoAtualizaOSino()
         {
             Ambiente.Ligar(Ambiente.CnpjCentral);

@@ -40,7 +40,7 @@ namespace TorsaFen.Meta.View.Principal.Filtro
             return false;
         }
 
-        private void EventoGravarFoto(object sender, EventArgs e)
+        private async void EventoGravarFoto(object sender, EventArgs e)
         {
             try
             {
@@ -55,9 +55,9 @@ namespace TorsaFen.Meta.View.Principal.Filtro
                     // The home screen is updated before the upload is sent, so it shows the new
                     // photo even if the upload fails.
                     this.ViewModel.CarregarFotoPerfil(viewModelLogo.Imagem, viewModelLogo.Rotacao);
-                     // The upload is discarded rather than awaited, so its errors never reach this
-                     // catch and the popup closes right away.
-                     _ = FactoryClienteRest.Instancia.ParceiroNegocio.ArmazenarFoto(usuario, viewModelLogo.ImageByte, viewModelLogo.Rotacao);
+                     // The upload is awaited, so its errors reach this catch and the popup closes
+                     // only once it ends.
+                     await FactoryClienteRest.Instancia.ParceiroNegocio.ArmazenarFoto(usuario, viewModelLogo.ImageByte, viewModelLogo.Rotacao);
                 }
                 _ = PopupNavigation.Instance.PopAllAsync(true);
             }
@@ -68,8 +68,7 @@ namespace TorsaFen.Meta.View.Principal.Filtro
             }
             finally
             {
-                // Because nothing above is awaited, the finally runs at once and the loading
-                // indicator is hidden almost immediately.
+                // The loading indicator stays until the upload ends.
                 this.carregar.IsVisible = false;
                 this.SelecionarFoto.IsVisible = true;
              
@@ -146,9 +145,8 @@ namespace TorsaFen.Meta.View.Principal.Filtro
                 // Platforms other than Android and iOS do nothing here.
                 if (Device.RuntimePlatform == Device.Android)
                 {
-                    // Not awaited, because CarregarImagemAndroid is async void; its exceptions
-                    // bypass this catch.
-                    this.CarregarImagemAndroid(viewModelLogo);
+                    // Awaited, so the picker's and the resize's exceptions reach this catch.
+                    await this.CarregarImagemAndroid(viewModelLogo);
                 }
 
                 if (Device.RuntimePlatform == Device.iOS)
@@ -170,9 +168,9 @@ namespace TorsaFen.Meta.View.Principal.Filtro
 
             if (fileData != null)
             {
-                // Only names ending in jpg or png are taken; any other pick is silently ignored.
+                // Only names ending in jpg, jpeg or png are taken; any other pick is silently ignored.
                 // The check is on the file name alone.
-                if (fileData.FileName.EndsWith("jpg", StringComparison.OrdinalIgnoreCase) || fileData.FileName.EndsWith("png", StringComparison.OrdinalIgnoreCase))
+                if (fileData.FileName.EndsWith("jpg", StringComparison.OrdinalIgnoreCase) || fileData.FileName.EndsWith("jpeg", StringComparison.OrdinalIgnoreCase) || fileData.FileName.EndsWith("png", StringComparison.OrdinalIgnoreCase))
                 {
                     var bytearr = ConverterImagemParaArrayByte(fileData.GetStream());
                     // A new photo starts unrotated, so rotation from the previous image is
@@ -188,7 +186,7 @@ namespace TorsaFen.Meta.View.Principal.Filtro
             }
         }
 
-        private async void CarregarImagemAndroid(LogoViewModel viewModelLogo)
+        private async Task CarregarImagemAndroid(LogoViewModel viewModelLogo)
         {
             var photoPickerService = DependencyService.Get<IPhotoPickerService>();
             var stream = await photoPickerService.GetImageStreamAsync();
@@ -207,10 +205,10 @@ namespace TorsaFen.Meta.View.Principal.Filtro
         private static byte[] ConverterImagemParaArrayByte(Stream stream)
         {
             byte[] byteArray = null;
+            using (stream)
             using (var streamfoto = new MemoryStream())
             {
-                // Copies from the stream's current position; the source stream is not disposed
-                // here.
+                // Copies from the stream's current position; the source stream is disposed here.
                 stream.CopyTo(streamfoto);
                 byteArray = streamfoto.ToArray();
             }
