@@ -158,6 +158,27 @@ namespace TorsaFen.Tests
         }
 
         [Fact]
+        public void FiltroDigitadoAntesDeChegaremOsParceirosNaoDaErro()
+        {
+            Ambiente.Ligar(Ambiente.CnpjCentral);
+            Ambiente.Entrar("gerente", "4321");
+            Aparelho.AbrirMenu();
+            Aparelho.AguardarOcioso();
+
+            // O servidor segura a resposta dos parceiros enquanto o usuário digita o filtro.
+            lock (Ambiente.Servidor.Dados)
+            {
+                Aparelho.Tocar("Liberação de Crédito");
+                Aparelho.AguardarOcioso(1000);
+                Aparelho.Digitar("Filtro", "JOAO");
+                Aparelho.AguardarOcioso(1000);
+            }
+            Aparelho.AguardarOcioso();
+
+            Assert.IsType<LiberacaoCreditoFiltroPage>(Ambiente.Topo());
+        }
+
+        [Fact]
         public void ParceiroSoPrazoComLimiteIlegivelGuardaOLimiteAntigo()
         {
             Ambiente.Ligar(Ambiente.CnpjCentral);

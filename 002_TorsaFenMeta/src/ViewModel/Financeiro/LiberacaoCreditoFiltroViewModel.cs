@@ -88,7 +88,10 @@ namespace TorsaFen.Meta.ViewModel.Financeiro
         {
             try
             {
+                // The full list goes with the shown one, so a filter typed before the load ends or
+                // with no company finds nothing instead of failing or showing the old company's.
                 Parceiros.Clear();
+                TodosParceiros = new List<ParceiroNegocio>();
 
                 if (Empresa.IdEmpresa > 0)
                 {
