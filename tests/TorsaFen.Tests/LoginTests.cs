@@ -220,6 +220,18 @@ namespace TorsaFen.Tests
         }
 
         [Fact]
+        public void LoginComRespostaQueNaoSeLeMostraOErroENaoAFaltaDeConexao()
+        {
+            Ambiente.Ligar(Ambiente.CnpjCentral);
+            lock (Ambiente.Servidor.Dados) Usuario("gerente")["Rotacao"] = "noventa";
+
+            Logar("gerente", "4321");
+
+            Assert.StartsWith("Ocorreu um erro ao processar o retorno da solicitação.", Ambiente.UltimoAlerta);
+            Assert.IsType<LoginPage>(Ambiente.Topo());
+        }
+
+        [Fact]
         public void LoginComDoisCnpjsJuntaSoOsUsuariosEncontrados()
         {
             // O gerente só existe no primeiro: o segundo CNPJ responde "null" e fica de fora, e

@@ -10,6 +10,8 @@ using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -183,7 +185,11 @@ namespace TorsaFen.Meta.ViewModel.Login
             catch (Exception e)
             {
                 string erroConexao = "Não conseguimos uma conexão com o servidor!\n\nPor favor, verifique sua conexão com a internet.";
-                await Application.Current.MainPage.DisplayAlert("Informação", erroConexao, "ENTENDI");
+                // Only a request that failed to reach the server or timed out is a connection
+                // failure; any other error, such as the login error every user carried, shows its
+                // own text.
+                bool semConexao = e is HttpRequestException || e is TaskCanceledException;
+                await Application.Current.MainPage.DisplayAlert("Informação", semConexao ? erroConexao : e.Message, "ENTENDI");
             }
             finally
             {
