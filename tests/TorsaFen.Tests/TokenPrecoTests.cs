@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using TorsaFen.Dispositivo;
+using TorsaFen.Meta.View;
 using TorsaFen.Meta.View.Token;
 using Xunit;
 
@@ -131,6 +132,20 @@ namespace TorsaFen.Tests
 
             Assert.Equal("O campo Validade em Horas é obrigatório!", Ambiente.UltimoAlerta);
             Assert.Equal(antes, Tokens().Count());
+            Assert.IsType<TokenPage>(Ambiente.Topo());
+        }
+
+        [Fact]
+        public void Token_CaixasSemServidorMostramOErroEOkVoltaATelaDoToken()
+        {
+            AbrirPeloMenu("Token");
+            Ambiente.Servidor.Dispose();
+
+            Ambiente.Tocar("NOVO TOKEN");
+
+            Assert.IsType<MensagemErroPage>(Ambiente.Topo());
+            Assert.Contains("Ocorreu um erro ao carregar os dados.", Aparelho.Tela());
+            Ambiente.Tocar("OK");
             Assert.IsType<TokenPage>(Ambiente.Topo());
         }
 

@@ -171,8 +171,11 @@ namespace TorsaFen.Meta.ViewModel.Token
                 };
                 Caixas.Add(caixaGeral);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                var mensagemErro = $"Ocorreu um erro ao carregar os dados. Por favor, entre em contato com o Suporte da Meta Tecnologia.\nMotivo: {e.Message}";
+
+                await MostrarMensagemErroEVoltarTelaAnterior(mensagemErro);
             }
             finally
             {
