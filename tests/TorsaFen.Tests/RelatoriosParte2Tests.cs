@@ -28,8 +28,8 @@ namespace TorsaFen.Tests
             Ambiente.Tocar("BUSCAR PRODUTOS");
 
             var tela = Aparelho.Tela();
-            Assert.Contains("1 | CHOCOLATE BARRA 90G", tela);
-            Assert.Contains("2 | ADITIVO RADIADOR 1L", tela);
+            Assert.Contains("1 | ADITIVO RADIADOR 1L", tela);
+            Assert.Contains("2 | CHOCOLATE BARRA 90G", tela);
             Assert.DoesNotContain("REFRIGERANTE", tela);
 
             Ambiente.Digitar("Filtro", "ADITIVO");

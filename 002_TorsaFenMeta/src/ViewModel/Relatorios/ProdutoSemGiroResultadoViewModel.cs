@@ -71,14 +71,14 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
                     Quantidade = listaProdutos.Count;
                     OnPropertyChanged(nameof(Quantidade));
 
-                    // The full list is sorted by description, but the visible list below keeps the
-                    // back end's order until the first filter is applied.
+                    // The full list is sorted by description, and the visible list below is
+                    // numbered in that same order.
                     TodosProdutosSemGiro = new ObservableCollection<ProdutoSemGiro>(listaProdutos.OrderBy(x => x.Descricao));
 
                     int sequencia = 1;
                     // Adds to the existing collection, so calling this twice on the same screen
                     // appends a second copy of the items.
-                    foreach (ProdutoSemGiro item in listaProdutos)
+                    foreach (ProdutoSemGiro item in TodosProdutosSemGiro)
                     {
                         item.Sequencia = sequencia++;
                         ProdutosSemGiro.Add(item);
