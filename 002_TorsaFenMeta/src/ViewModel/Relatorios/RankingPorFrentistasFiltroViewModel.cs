@@ -157,7 +157,14 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
 
                 if (Empresa.IdEmpresa > 0)
                 {
-                    IList<Combustivel> combustiveis = await FactoryClienteRest.Instancia.Combustivel.ObterTodosCombustiveis(Empresa.IdEmpresa);
+                    long idEmpresa = Empresa.IdEmpresa;
+                    IList<Combustivel> combustiveis = await FactoryClienteRest.Instancia.Combustivel.ObterTodosCombustiveis(idEmpresa);
+
+                    // Loads overlap when the company changes during one: only the answer for the
+                    // company still chosen fills the list, replacing what another load added.
+                    if (idEmpresa != Empresa.IdEmpresa)
+                        return;
+                    Combustiveis.Clear();
 
                     foreach (Combustivel item in combustiveis)
                     {

@@ -102,7 +102,13 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
 				Combustiveis.Clear();
 				if (this.Empresa.IdEmpresa > 0)
 				{
-					var listaCombustiveis = await FactoryClienteRest.Instancia.Combustivel.ObterTodosCombustiveis(this.Empresa.IdEmpresa);
+					long idEmpresa = this.Empresa.IdEmpresa;
+					var listaCombustiveis = await FactoryClienteRest.Instancia.Combustivel.ObterTodosCombustiveis(idEmpresa);
+					// Loads overlap when the company changes during one: only the answer for the
+					// company still chosen fills the list, replacing what another load added.
+					if (idEmpresa != this.Empresa.IdEmpresa)
+						return;
+					Combustiveis.Clear();
 					foreach (var item in listaCombustiveis)
 					{
 						Combustiveis.Add(item);
