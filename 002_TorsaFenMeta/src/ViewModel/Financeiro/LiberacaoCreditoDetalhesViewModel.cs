@@ -113,7 +113,7 @@ namespace TorsaFen.Meta.ViewModel.Financeiro
                     _tipoPrecoSelecionadoPrazo = value;
                     Parceiro.IdTipoPrecoPrazo = value.IdTipoPreco;
                     Parceiro.DescricaoTipoPrecoPrazo = value.DescricaoTipoPreco;
-                    OnPropertyChanged(nameof(_tipoPrecoSelecionadoPrazo));
+                    OnPropertyChanged(nameof(TipoPrecoSelecionadoPrazo));
                 }
             }
         }
@@ -128,7 +128,7 @@ namespace TorsaFen.Meta.ViewModel.Financeiro
                     _tipoPrecoSelecionadoCheque = value;
                     Parceiro.IdTipoPrecoCheque = value.IdTipoPreco;
                     Parceiro.DescricaoTipoPrecoCheque = value.DescricaoTipoPreco;
-                    OnPropertyChanged(nameof(_tipoPrecoSelecionadoCheque));
+                    OnPropertyChanged(nameof(TipoPrecoSelecionadoCheque));
                 }
             }
         }

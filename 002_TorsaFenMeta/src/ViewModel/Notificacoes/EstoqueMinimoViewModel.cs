@@ -75,9 +75,9 @@ namespace TorsaFen.Meta.ViewModel.Notificacoes
                 if (await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Apagar Notificação",
                     "deseja apagar a notificação?", "Ok", "Cancelar"))
                 {
-                    // Runs without await, so the row leaves the screen before the local delete
-                    // finishes, and a failure in it never reaches this catch.
-                    ArquivosSistema.Instancia.Banco.RepositorioEstoqueMinimo.RemoverDetalhe(estoqueMinimo.IdNotificacao.GetValueOrDefault());
+                    // Awaited, so the row leaves the screen only once the local delete is done, and
+                    // a failure in it reaches this catch.
+                    await ArquivosSistema.Instancia.Banco.RepositorioEstoqueMinimo.RemoverDetalhe(estoqueMinimo.IdNotificacao.GetValueOrDefault());
                     EtoqueMinimo.Remove(estoqueMinimo);
                 }
             }

@@ -125,9 +125,9 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaFinalizadora
         private void LimparCampos()
         {
             this.CarregarCamposData();
-            // A new Grupo is passed, not null, so the name is reset while Selecionado is set to
-            // true. Resetting the group clears the subgroup too.
-            this.CarregarGrupoSelecionada(new Grupo { Nome = "NENHUM" });
+            // Null resets the group to "NENHUM" and unselected. Resetting the group clears the
+            // subgroup too.
+            this.CarregarGrupoSelecionada(null);
             this.CarregarSubGrupoSelecionada(new SubGrupo { Nome = "NENHUM" });
             // The empty Empresa gives IdEmpresa 0 (assuming that default), which blocks searches
             // until a company is chosen again.
