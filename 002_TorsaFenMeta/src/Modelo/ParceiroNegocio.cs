@@ -57,18 +57,17 @@ namespace TorsaFen.Meta.Modelo
         {
             get
             {
-                string Descricao = "TODOS";
+                string descricao = "TODOS";
 
                 if (Parceiros != null && Parceiros.Count > 0)
                 {
                     if (Parceiros.Any(x => x.Selecionado))
                     {
-                        Descricao = string.Empty;
-                        Descricao = string.Join(", ", Parceiros.Where(x => x.Selecionado).Select(x => x.NomeRazao));
+                        descricao = string.Join(", ", Parceiros.Where(x => x.Selecionado).Select(x => x.NomeRazao));
                     }
                 }
 
-                return Descricao;
+                return descricao;
             }
         }
 

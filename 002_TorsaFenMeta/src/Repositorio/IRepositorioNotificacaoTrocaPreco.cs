@@ -12,7 +12,7 @@ namespace TorsaFen.Meta.Repositorio
     {
         Task RemoverTodos(long idEmpresa);
         Task RemoverDetalhe(long idNotificacao);
-        Task SalvaNotificacao(TrocaPrecoDetalhe tipoPreco);
+        Task SalvaNotificacao(TrocaPrecoDetalhe trocaPreco);
         Task<IList<TrocaPrecoDetalhe>> TodosImp(long idEmpresa);
     }
 }

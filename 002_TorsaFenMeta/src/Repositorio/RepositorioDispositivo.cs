@@ -25,13 +25,13 @@ namespace TorsaFen.Meta.Repositorio
         public string PegarTokenDispositivo()
         {
             string retorno = string.Empty;
-            var tokenDispositivo = this.Conexao.Table<IdentificacaoDispositivo>()
+            var identificacaoDispositivo = this.Conexao.Table<IdentificacaoDispositivo>()
                 .ToListAsync().Result
                 .FirstOrDefault();
 
-            if (tokenDispositivo != null)
+            if (identificacaoDispositivo != null)
             {
-                retorno = tokenDispositivo.Token;
+                retorno = identificacaoDispositivo.Token;
             }
 
             return retorno;
@@ -56,13 +56,13 @@ namespace TorsaFen.Meta.Repositorio
         public void RegistrarDispositivoLocal(string tokenDisp)
         {
             this.IdentificacaoDispositivo = this.PegarIdentificacaoDispositivo();
-            var identificoDispositivo = new IdentificacaoDispositivo()
+            var identificacaoDispositivo = new IdentificacaoDispositivo()
             {
                 Identificacao = this.IdentificacaoDispositivo,
                 Token = tokenDisp
             };
 
-            this.InsertOrUpdate(identificoDispositivo);
+            this.InsertOrUpdate(identificacaoDispositivo);
         }
 
         public void RegistrarDispositivoServidor(string tokenDisp)

@@ -48,19 +48,19 @@ namespace TorsaFen.Meta.Repositorio
 
         public async Task<ObservableCollection<AfericaoDetalhe>> TodosImp(string cnpj)
         {
-            IList<NotificacaoAfericao> ListaFormatada = null;
+            IList<NotificacaoAfericao> registros;
 
             if (string.IsNullOrWhiteSpace(cnpj))
             {
-                ListaFormatada = await Conexao.QueryAsync<NotificacaoAfericao>("SELECT * FROM [NotificacaoAfericao]");
+                registros = await Conexao.QueryAsync<NotificacaoAfericao>("SELECT * FROM [NotificacaoAfericao]");
             }
             else
             {
-                ListaFormatada = await Conexao.QueryAsync<NotificacaoAfericao>("SELECT * FROM [NotificacaoAfericao] WHERE Cnpj = @cnpj", cnpj);
+                registros = await Conexao.QueryAsync<NotificacaoAfericao>("SELECT * FROM [NotificacaoAfericao] WHERE Cnpj = @cnpj", cnpj);
             }
 
             return new ObservableCollection<AfericaoDetalhe>(
-                ListaFormatada.Select(x => new AfericaoDetalhe
+                registros.Select(x => new AfericaoDetalhe
                 {
                     IdNotificacao = x.IdNotificacao,
                     Litros = x.Litros,
@@ -74,9 +74,9 @@ namespace TorsaFen.Meta.Repositorio
                 }).ToList());
         }
 
-        private async Task<bool> ExisteRegistro(long identificadoRegistro)
+        private async Task<bool> ExisteRegistro(long idNotificacao)
         {
-            var dados = await Conexao.QueryAsync<NotificacaoAfericao>("SELECT * FROM NotificacaoAfericao WHERE IdNotificacao = @idNotificacao", identificadoRegistro);
+            var dados = await Conexao.QueryAsync<NotificacaoAfericao>("SELECT * FROM NotificacaoAfericao WHERE IdNotificacao = @idNotificacao", idNotificacao);
 
             return dados.Count > 0;
         }

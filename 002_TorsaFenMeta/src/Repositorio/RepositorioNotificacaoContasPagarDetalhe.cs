@@ -81,11 +81,11 @@ namespace TorsaFen.Meta.Repositorio
                 }).ToList());
         }
 
-        private async Task<bool> ExisteRegistro(long numero)
+        private async Task<bool> ExisteRegistro(long idNotificacao)
         {
-            var identificacaoDispositivo = await Conexao.QueryAsync<NotificacaoContasPagar>("SELECT * FROM NotificacaoContasPagar WHERE IdNotificacao = @idNotificacao", numero);
+            var dados = await Conexao.QueryAsync<NotificacaoContasPagar>("SELECT * FROM NotificacaoContasPagar WHERE IdNotificacao = @idNotificacao", idNotificacao);
 
-            return identificacaoDispositivo.Count > 0;
+            return dados.Count > 0;
         }
 
         private async Task InsertOrUpdate(NotificacaoContasPagar notificacao)

@@ -35,7 +35,7 @@ namespace TorsaFen.Meta.Repositorio
         /// </summary>
         public async Task SalvaNotificacao(EstoqueMinimoDetalhe estoque)
         {
-            var notificacaoEstoqueMinmo = new Repositorio.Tabelas.NotificacaoEstoqueMinimo
+            var notificacaoEstoqueMinimo = new NotificacaoEstoqueMinimo
             {
                 IdNotificacao = estoque.IdNotificacao.GetValueOrDefault(),
                 Cnpj = estoque.Cnpj,
@@ -46,7 +46,7 @@ namespace TorsaFen.Meta.Repositorio
                 Data = estoque.Data.ToString("dd/MM/yyyy HH:mm:ss")
             };
 
-            await InsertOrUpdate(notificacaoEstoqueMinmo);
+            await InsertOrUpdate(notificacaoEstoqueMinimo);
         }
 
         /// <summary>
@@ -55,35 +55,30 @@ namespace TorsaFen.Meta.Repositorio
         /// </summary>
         public async Task<IList<EstoqueMinimoDetalhe>> TodosImp(string cnpj)
         {
-            return (await Conexao.QueryAsync<Repositorio.Tabelas.NotificacaoEstoqueMinimo>("SELECT * FROM NotificacaoEstoqueMinimo WHERE Cnpj = @cnpj", cnpj))
-                                        .Select(x =>
+            return (await Conexao.QueryAsync<NotificacaoEstoqueMinimo>("SELECT * FROM NotificacaoEstoqueMinimo WHERE Cnpj = @cnpj", cnpj))
+                                        .Select(x => new EstoqueMinimoDetalhe
                                         {
-                                            var afericao = new EstoqueMinimoDetalhe
-                                            {
-                                                Cnpj = x.Cnpj,
-                                                Saldo = x.Saldo,
-                                                IdEmpresa = x.IdEmpresa,
-                                                LocalEstoque = x.LocalEstoque,
-                                                IdNotificacao = x.IdNotificacao,
-                                                Data = Convert.ToDateTime(x.Data),
-                                                DescricaoCompleta = x.DescricaoCompleta
-                                            };
-
-                                            return afericao;
+                                            Cnpj = x.Cnpj,
+                                            Saldo = x.Saldo,
+                                            IdEmpresa = x.IdEmpresa,
+                                            LocalEstoque = x.LocalEstoque,
+                                            IdNotificacao = x.IdNotificacao,
+                                            Data = Convert.ToDateTime(x.Data),
+                                            DescricaoCompleta = x.DescricaoCompleta
                                         }).ToList();
         }
 
         /// <summary>
         /// Any row with the same IdNotificacao counts, whatever its Cnpj.
         /// </summary>
-        async Task<bool> ExisteRegistro(long identificadoRegistro) =>
-            (await Conexao.QueryAsync<Repositorio.Tabelas.NotificacaoEstoqueMinimo>("SELECT * FROM NotificacaoEstoqueMinimo WHERE IdNotificacao = @idNotificacao", identificadoRegistro)).Count > 0;
+        async Task<bool> ExisteRegistro(long idNotificacao) =>
+            (await Conexao.QueryAsync<NotificacaoEstoqueMinimo>("SELECT * FROM NotificacaoEstoqueMinimo WHERE IdNotificacao = @idNotificacao", idNotificacao)).Count > 0;
 
         /// <summary>
         /// Update when the key already exists, otherwise insert, so saving the same push twice
         /// keeps a single row.
         /// </summary>
-        async Task InsertOrUpdate(Repositorio.Tabelas.NotificacaoEstoqueMinimo notificacao)
+        async Task InsertOrUpdate(NotificacaoEstoqueMinimo notificacao)
         {
             if (await ExisteRegistro(notificacao.IdNotificacao))
                 await Conexao.UpdateAsync(notificacao);

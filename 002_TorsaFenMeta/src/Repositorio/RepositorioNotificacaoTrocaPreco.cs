@@ -31,23 +31,23 @@ namespace TorsaFen.Meta.Repositorio
         /// <summary>
         /// A null IdNotificacao is saved as 0, so such notifications replace one another.
         /// </summary>
-        public async Task SalvaNotificacao(TrocaPrecoDetalhe preco)
+        public async Task SalvaNotificacao(TrocaPrecoDetalhe trocaPreco)
         {
-            var notificacaoTrocaPreco = new Repositorio.Tabelas.NotificacaoTrocaPreco
+            var notificacaoTrocaPreco = new NotificacaoTrocaPreco
             {
-                IdNotificacao = preco.IdNotificacao.GetValueOrDefault(),
-                IdEmpresa = preco.IdEmpresa,
-                IdBico = preco.IdBico,
-                NumeroBico = preco.NumeroBico,
-                DataHora = preco.DataHora.ToString("dd/MM/yyyy HH:mm:ss"),
-                IdCombustivel = preco.IdCombustivel,
-                Combustivel = preco.Combustivel,
-                PrecoNovo = preco.PrecoNovo,
-                PrecoAntigo = preco.PrecoAntigo,
-                NomeUsuario = preco.NomeUsuario,
-                IdUsuario = preco.IdUsuario,
-                PrecoNivel2Novo = preco.PrecoNivel2Novo,
-                PrecoNivel2Antigo = preco.PrecoNivel2Antigo,
+                IdNotificacao = trocaPreco.IdNotificacao.GetValueOrDefault(),
+                IdEmpresa = trocaPreco.IdEmpresa,
+                IdBico = trocaPreco.IdBico,
+                NumeroBico = trocaPreco.NumeroBico,
+                DataHora = trocaPreco.DataHora.ToString("dd/MM/yyyy HH:mm:ss"),
+                IdCombustivel = trocaPreco.IdCombustivel,
+                Combustivel = trocaPreco.Combustivel,
+                PrecoNovo = trocaPreco.PrecoNovo,
+                PrecoAntigo = trocaPreco.PrecoAntigo,
+                NomeUsuario = trocaPreco.NomeUsuario,
+                IdUsuario = trocaPreco.IdUsuario,
+                PrecoNivel2Novo = trocaPreco.PrecoNivel2Novo,
+                PrecoNivel2Antigo = trocaPreco.PrecoNivel2Antigo,
             };
 
             await InsertOrUpdate(notificacaoTrocaPreco);
@@ -55,37 +55,34 @@ namespace TorsaFen.Meta.Repositorio
 
         public async Task<IList<TrocaPrecoDetalhe>> TodosImp(long idEmpresa)
         {
-            return (await Conexao.QueryAsync<Repositorio.Tabelas.NotificacaoTrocaPreco>("SELECT * FROM NotificacaoTrocaPreco WHERE IdEmpresa = @idEmpresa", idEmpresa))
+            return (await Conexao.QueryAsync<NotificacaoTrocaPreco>("SELECT * FROM NotificacaoTrocaPreco WHERE IdEmpresa = @idEmpresa", idEmpresa))
                         .OrderByDescending(x => Convert.ToDateTime(x.DataHora))
                         .ThenBy(x => x.NumeroBico)
-                        .Select(x =>
+                        .Select(x => new TrocaPrecoDetalhe
                         {
-                            return new TrocaPrecoDetalhe
-                            {
-                                IdNotificacao = x.IdNotificacao,
-                                IdEmpresa = x.IdEmpresa,
-                                IdBico = x.IdBico,
-                                NumeroBico = x.NumeroBico,
-                                DataHora = Convert.ToDateTime(x.DataHora),
-                                IdCombustivel = x.IdCombustivel,
-                                Combustivel = x.Combustivel,
-                                PrecoNovo = x.PrecoNovo,
-                                PrecoAntigo = x.PrecoAntigo,
-                                NomeUsuario = x.NomeUsuario,
-                                IdUsuario = x.IdUsuario,
-                                PrecoNivel2Novo = x.PrecoNivel2Novo,
-                                PrecoNivel2Antigo = x.PrecoNivel2Antigo
-                            };
+                            IdNotificacao = x.IdNotificacao,
+                            IdEmpresa = x.IdEmpresa,
+                            IdBico = x.IdBico,
+                            NumeroBico = x.NumeroBico,
+                            DataHora = Convert.ToDateTime(x.DataHora),
+                            IdCombustivel = x.IdCombustivel,
+                            Combustivel = x.Combustivel,
+                            PrecoNovo = x.PrecoNovo,
+                            PrecoAntigo = x.PrecoAntigo,
+                            NomeUsuario = x.NomeUsuario,
+                            IdUsuario = x.IdUsuario,
+                            PrecoNivel2Novo = x.PrecoNivel2Novo,
+                            PrecoNivel2Antigo = x.PrecoNivel2Antigo
                         }).ToList();
         }
 
-        async Task<bool> ExisteRegistro(long identificadoRegistro) =>
-            (await Conexao.QueryAsync<Repositorio.Tabelas.NotificacaoTrocaPreco>("SELECT * FROM NotificacaoTrocaPreco WHERE IdNotificacao = @idNotificacao", identificadoRegistro)).Count > 0;
+        async Task<bool> ExisteRegistro(long idNotificacao) =>
+            (await Conexao.QueryAsync<NotificacaoTrocaPreco>("SELECT * FROM NotificacaoTrocaPreco WHERE IdNotificacao = @idNotificacao", idNotificacao)).Count > 0;
 
         /// <summary>
         /// Update if the key exists, otherwise insert; the same push saved twice stays one row.
         /// </summary>
-        async Task InsertOrUpdate(Repositorio.Tabelas.NotificacaoTrocaPreco notificacao)
+        async Task InsertOrUpdate(NotificacaoTrocaPreco notificacao)
         {
             if (await ExisteRegistro(notificacao.IdNotificacao))
                 await Conexao.UpdateAsync(notificacao);

@@ -15,11 +15,11 @@ namespace TorsaFen.Meta.Modelo.CustomAttributes
             System.Reflection.FieldInfo fi = enumerator.GetType().GetField(enumerator.ToString());
             if (fi != null)
             {
-                object[] objes = fi.GetCustomAttributes(typeof(TypeAttribute), false);
+                object[] atributos = fi.GetCustomAttributes(typeof(TypeAttribute), false);
 
-                if (objes.Length > 0)
+                if (atributos.Length > 0)
                 {
-                    tipo = ((TypeAttribute)objes[0]).Tipo;
+                    tipo = ((TypeAttribute)atributos[0]).Tipo;
                 }
 
                 return tipo;
@@ -46,7 +46,7 @@ namespace TorsaFen.Meta.Modelo.CustomAttributes
 
         private static IList<EAcaoTalleVex> ObterTodasAcoes()
         {
-            IList<EAcaoTalleVex> _lista = new List<EAcaoTalleVex>();
+            IList<EAcaoTalleVex> acoes = new List<EAcaoTalleVex>();
 
             var values = typeof(EAcaoTalleVex).GetFields();
             EAcaoTalleVex tipo = EAcaoTalleVex.None;
@@ -57,11 +57,11 @@ namespace TorsaFen.Meta.Modelo.CustomAttributes
                 // the boxed None, it yields None, which is dropped below.
                 var tipoEnumerado = (EAcaoTalleVex)val.GetValue(tipo);
 
-                if (!(EAcaoTalleVex.None.Equals(tipoEnumerado)))
-                    _lista.Add(tipoEnumerado);
+                if (!EAcaoTalleVex.None.Equals(tipoEnumerado))
+                    acoes.Add(tipoEnumerado);
             }
 
-            return _lista;
+            return acoes;
         }
     }
 

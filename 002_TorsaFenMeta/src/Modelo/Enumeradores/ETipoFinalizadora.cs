@@ -148,9 +148,6 @@ namespace TorsaFen.Meta.Modelo.Enumeradores
         [Category("#edea34")]
         [Description("OUTROS")]
         Outros = 39,
-        /// <summary>
-        /// The trailing comma after the last member is legal C# and does not change any value.
-        /// </summary>
         [Category("#edea34")]
         [Description("CASHBACK")]
         CashBack = 40,

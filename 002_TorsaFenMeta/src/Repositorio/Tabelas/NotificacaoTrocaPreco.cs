@@ -3,7 +3,7 @@ using SQLite;
 namespace TorsaFen.Meta.Repositorio.Tabelas
 {
     /// <summary>
-    /// Local row of a price change; DataHora is text, so sorting on it is by string, not by date.
+    /// Local row of a price change; DataHora is kept as text (dd/MM/yyyy HH:mm:ss).
     /// </summary>
     public class NotificacaoTrocaPreco
     {

@@ -73,7 +73,7 @@ namespace TorsaFen.Meta.Modelo.Relatorios.Turno
             get
             {
                 // Always returns the fixed label "PERÍODO", whatever the dates.
-                return "PERÍODO".ToUpper();
+                return "PERÍODO";
             }
         }
 

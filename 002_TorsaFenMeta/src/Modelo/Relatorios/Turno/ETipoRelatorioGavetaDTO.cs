@@ -1,8 +1,5 @@
 namespace TorsaFen.Meta.Modelo.Relatorios.Turno
 {
-    /// <summary>
-    /// The type name differs from the file name, so search by the type name.
-    /// </summary>
     public enum ETipoRelatorioGavetaDTO
     {
         Movimentacao = 0,
