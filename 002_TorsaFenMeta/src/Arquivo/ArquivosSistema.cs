@@ -143,9 +143,9 @@ namespace TorsaFen.Meta.Arquivo
                     {
                         // Entries are separated by '|'. Empty segments, for example from "a||b",
                         // become CNPJ entries with empty strings.
-                        var arquiSplit = arquivo.Split('|');
+                        var cnpjs = arquivo.Split('|');
 
-                        foreach (var item in arquiSplit)
+                        foreach (var item in cnpjs)
                         {
                             ConfiguracaoCNPJ configuracao = new ConfiguracaoCNPJ();
                             configuracao.CNPJ = item;
@@ -226,9 +226,8 @@ namespace TorsaFen.Meta.Arquivo
             var usuarioLogado = FactoryClienteRest.Instancia.Usuario;
             try
             {
-                // The non-short-circuit | makes no difference here, since both operands are plain
-                // bool values. Passing atualizarCache=true always rereads the file.
-                if (usuarioLogado == null | atualizarCache)
+                // Passing atualizarCache=true always rereads the file.
+                if (usuarioLogado == null || atualizarCache)
                 {
                     var conteudo = App.InformacoesPlataforma.Arquivo.Ler(NomeArquivoUsuarioLogado);
                     if (!string.IsNullOrWhiteSpace(conteudo))

@@ -11,13 +11,13 @@ namespace TorsaFen.Meta.Controller
         {
             switch (tipoNotificacao)
             {
-                case (ETipoNotificacaoMobile.Afericoes):
+                case ETipoNotificacaoMobile.Afericoes:
                     CriarDetalheAfericoes(entidade);
                     break;
-                case (ETipoNotificacaoMobile.ContasPagar):
+                case ETipoNotificacaoMobile.ContasPagar:
                     CriarDetalheContasPagar(entidade);
                     break;
-                case (ETipoNotificacaoMobile.EstoqueMinimo):
+                case ETipoNotificacaoMobile.EstoqueMinimo:
                     CriarDetalheEstoqueMinimo(entidade);
                     break;
             }

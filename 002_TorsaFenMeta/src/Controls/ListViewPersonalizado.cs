@@ -63,8 +63,8 @@ namespace TorsaFen.Meta.Controls
         private void Inicializar()
         {
             // Selection and tap are forwarded to the bindable commands, each gated by CanExecute.
-            base.ItemSelected += this.ItemSelecionado;
-            base.ItemTapped += this.ItemTocado;
+            ItemSelected += this.ItemSelecionado;
+            ItemTapped += this.ItemTocado;
         }
 
         private void ItemSelecionado(object sender, SelectedItemChangedEventArgs e)
@@ -72,7 +72,7 @@ namespace TorsaFen.Meta.Controls
             // SelectedItem is null when the selection is cleared, so the command can receive null.
             if (ItemSelectedCommand != null && ItemSelectedCommand.CanExecute(e.SelectedItem))
             {
-                ItemSelectedCommand?.Execute(e.SelectedItem);
+                ItemSelectedCommand.Execute(e.SelectedItem);
             }
         }
 
@@ -83,7 +83,7 @@ namespace TorsaFen.Meta.Controls
         {
             if (ItemTappedCommand != null && ItemTappedCommand.CanExecute(e.Item))
             {
-                ItemTappedCommand?.Execute(e.Item);
+                ItemTappedCommand.Execute(e.Item);
             }
         }
         #endregion

@@ -20,7 +20,7 @@ namespace TorsaFen.Meta.Controls
             var minSpace = (Math.Min(width, height) - (2.0F * Margin)) / 3;
 
             int cx = width / 2;
-            int cy = Convert.ToInt32(height / 2);
+            int cy = height / 2;
             var lineSize = LineSize < 0 ? minSpace / ((Entries.Count() + 1) * 2) : LineSize;
             var radius = lineSize * 4F;
             var entradaGrafico = Entries.FirstOrDefault();

@@ -11,7 +11,7 @@ namespace TorsaFen.Meta.Plataforma
     public class InformacoesPlataforma : IInformacoesPlataforma
     {
         public IArquivoTexto Arquivo { get; set; }
-        public Utilitarios.ILeitorCodigo LeitorCodigo { get; set; }
+        public ILeitorCodigo LeitorCodigo { get; set; }
         public IEmailEnvio Email { get; set; }
         public IMediaService MediaService { get; set; }
     }

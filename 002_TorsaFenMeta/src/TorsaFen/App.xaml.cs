@@ -29,9 +29,7 @@ namespace TorsaFen
 {
     public partial class App : Application
     {
-        private static IInformacoesPlataforma informacoesPlataforma;
-
-        public static IInformacoesPlataforma InformacoesPlataforma{get{return informacoesPlataforma;} set{informacoesPlataforma = value;}}
+        public static IInformacoesPlataforma InformacoesPlataforma { get; set; }
 
         public App()
         {
@@ -97,7 +95,7 @@ namespace TorsaFen
         protected override void OnStart()
         {
             //Handle when your app starts
-            BackgroundAggregatorService.Add(() => new TorsaFen.Meta.Util.BackgroundService(60));
+            BackgroundAggregatorService.Add(() => new BackgroundService(60));
             BackgroundAggregatorService.StartBackgroundService();
         }
 
@@ -146,7 +144,7 @@ namespace TorsaFen
             // company as they are created.
             IUsuario usuario = ArquivosSistema.Instancia.ObterUsuarioLogado(true);
 
-            if (ETipoNotificacaoMobile.None.Equals(notificacao.Tipo) == false && usuario != null && usuario.Id > 0)
+            if (notificacao.Tipo != ETipoNotificacaoMobile.None && usuario != null && usuario.Id > 0)
             {
                 Page paginaAbrirDiretamente = null;
 
@@ -186,7 +184,7 @@ namespace TorsaFen
         {
             try
             {
-                if (ETipoNotificacaoMobile.None.Equals(notificacao.Tipo) == false)
+                if (notificacao.Tipo != ETipoNotificacaoMobile.None)
                 {
                     switch (notificacao.Tipo)
                     {
@@ -219,7 +217,7 @@ namespace TorsaFen
         {
             if (payload != null && payload.additionalData != null && payload.additionalData.ContainsKey("dados"))
             {
-                return Newtonsoft.Json.JsonConvert.DeserializeObject<InformacoesNotificacao>(payload.additionalData["dados"].ToString());
+                return JsonConvert.DeserializeObject<InformacoesNotificacao>(payload.additionalData["dados"].ToString());
             }
 
             return null;
@@ -235,7 +233,7 @@ namespace TorsaFen
                 ArquivosSistema.Instancia.Banco = new BancoDados();
 
                 // Without a parametrized CNPJ the app opens the setup screen instead of the login.
-                if (ArquivosSistema.Instancia.ExisteCnpjGlobalParametrizado() == true)
+                if (ArquivosSistema.Instancia.ExisteCnpjGlobalParametrizado())
                 {
                     IUsuario usuario = ArquivosSistema.Instancia.ObterUsuarioLogado(true);
 
@@ -337,13 +335,13 @@ namespace TorsaFen
         {
             // Entidade carries one object for calibrations and minimum stock, but a list for bills
             // and price changes.
-            var afericao = Newtonsoft.Json.JsonConvert.DeserializeObject<AfericaoDetalhe>(notificacao.Entidade.ToString());
+            var afericao = JsonConvert.DeserializeObject<AfericaoDetalhe>(notificacao.Entidade.ToString());
             await ArquivosSistema.Instancia.Banco.RepositorioAfericao.SalvaNotificacao(afericao);
         }
 
         private static async Task ArmazenarInformacoesEstoqueMinimo(InformacoesNotificacao notificacao)
         {
-            var estoqueMinimo = Newtonsoft.Json.JsonConvert.DeserializeObject<EstoqueMinimoDetalhe>(notificacao.Entidade.ToString());
+            var estoqueMinimo = JsonConvert.DeserializeObject<EstoqueMinimoDetalhe>(notificacao.Entidade.ToString());
             await ArquivosSistema.Instancia.Banco.RepositorioEstoqueMinimo.SalvaNotificacao(estoqueMinimo);
         }
 
@@ -351,7 +349,7 @@ namespace TorsaFen
         {
             // Each item is saved in turn; a failure stops the rest, and items already saved stay
             // stored.
-            var contasPagar = Newtonsoft.Json.JsonConvert.DeserializeObject<IList<ContasPagarDetalhe>>(notificacao.Entidade.ToString());
+            var contasPagar = JsonConvert.DeserializeObject<IList<ContasPagarDetalhe>>(notificacao.Entidade.ToString());
 
             foreach (var conta in contasPagar)
             {
@@ -361,7 +359,7 @@ namespace TorsaFen
 
         private static async Task ArmazenarTrocaPreco(InformacoesNotificacao notificacao)
         {
-            var trocaPreco = Newtonsoft.Json.JsonConvert.DeserializeObject<IList<TrocaPrecoDetalhe>>(notificacao.Entidade.ToString());
+            var trocaPreco = JsonConvert.DeserializeObject<IList<TrocaPrecoDetalhe>>(notificacao.Entidade.ToString());
 
             foreach (var preco in trocaPreco)
             {

@@ -85,17 +85,17 @@ namespace TorsaFen.Meta.Cliente.Implementacao
             // (TaskCanceledException) segue como os outros erros.
             catch (System.OperationCanceledException ex) when (!(ex is TaskCanceledException))
             {
-                IList<PerfilAcaoTalleVex> perfils = new List<PerfilAcaoTalleVex>();
+                IList<PerfilAcaoTalleVex> perfis = new List<PerfilAcaoTalleVex>();
 
                 foreach (EAcaoTalleVex item in Enum.GetValues(typeof(EAcaoTalleVex)))
                 {
                     var perfil = new PerfilAcaoTalleVex();
                     perfil.Acao = item;
                     perfil.Senha = false;
-                    perfils.Add(perfil);
+                    perfis.Add(perfil);
                 }
 
-                return perfils;
+                return perfis;
 
             }
             catch (Exception ex)

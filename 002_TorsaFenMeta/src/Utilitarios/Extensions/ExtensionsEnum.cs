@@ -60,11 +60,11 @@ namespace TorsaFen.Meta.Utilitarios.Extensions
             // match.
             if (!contendo.GetType().Equals(contido.GetType()))
                 return false;
-            var cintendo = Convert.ToInt64(contendo);
-            var cintido = Convert.ToInt64(contido);
+            var valorContendo = Convert.ToInt64(contendo);
+            var valorContido = Convert.ToInt64(contido);
             // Bitwise check, e.g. 0b0110 contains 0b0100 but not 0b0101. A zero flag is contained
             // in every value.
-            return ((cintendo & cintido) == cintido);
+            return ((valorContendo & valorContido) == valorContido);
         }
 
         /// <summary>

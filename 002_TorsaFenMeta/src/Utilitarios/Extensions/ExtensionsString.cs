@@ -228,26 +228,22 @@ namespace TorsaFen.Meta.Utilitarios.Extensions
 
         public static string GerarTextoComOsIdentificadoresDivididosPorVirgula(this IEnumerable<long> identificadores)
         {
-            string dados = string.Empty;
-
             if (identificadores.IsNotNull() && identificadores.Count() > 0)
             {
                 return identificadores.Select(x => x.ToString()).GerarTextoComOsIdentificadoresDivididosPorVirgula();
             }
 
-            return dados;
+            return string.Empty;
         }
 
         public static string GerarTextoComOsIdentificadoresDivididosPorVirgula(this IEnumerable<int> identificadores)
         {
-            string dados = string.Empty;
-
             if (identificadores.IsNotNull() && identificadores.Count() > 0)
             {
                 return identificadores.Select(x => x.ToString()).GerarTextoComOsIdentificadoresDivididosPorVirgula();
             }
 
-            return dados;
+            return string.Empty;
         }
 
         public static string GerarTextoComOsIdentificadoresDivididosPorVirgulaNativo(this IEnumerable<long?> identificadores)
@@ -292,8 +288,8 @@ namespace TorsaFen.Meta.Utilitarios.Extensions
             if (identificadores.IsNotNull() && identificadores.Count() > 0)
             {
                 dados = identificadores
-                    .Select(x => "'" + x.ToString().Replace("'", "''") + "'")
-                    .Aggregate((identificador, valorString) => identificador = identificador + ", " + valorString);
+                    .Select(x => "'" + x.Replace("'", "''") + "'")
+                    .Aggregate((identificador, valorString) => identificador + ", " + valorString);
             }
 
             return dados;

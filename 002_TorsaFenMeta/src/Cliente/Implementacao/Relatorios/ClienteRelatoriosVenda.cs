@@ -91,8 +91,7 @@ namespace TorsaFen.Meta.Cliente.Implementacao.Relatorios
 
                 cliente.Timeout = new System.TimeSpan(0, 10, 0);
 
-                // The enum member name is used exactly as it is spelled here. Renaming it would
-                // change the server action unless ObterAcaoServidor maps it some other way.
+                // The action reaches the server as its number (11), not its name.
                 var acaoServidor = ObterAcaoServidor(EAcaoCliente.ObterDadosRelatorioCusvaABCParceiroNegocio, parametros);
 
                 var response = await cliente.GetAsync(acaoServidor);
@@ -153,9 +152,8 @@ namespace TorsaFen.Meta.Cliente.Implementacao.Relatorios
                 cliente.MaxResponseContentBufferSize = int.MaxValue;
                 cliente.Timeout = new System.TimeSpan(0, 10, 0);
 
-                // Sent as a POST to the operation named by nameof. Renaming
-                // OperacaoRelatorioVendaCombustivel changes the operation name that reaches the
-                // server.
+                // Sent as a POST to the operation "OperacaoRelatorioVendaCombustivel"; that text is the
+                // operation name the server receives.
                 var response = await ExecutaOperacaoServidorPost(cliente, "OperacaoRelatorioVendaCombustivel", parametros);
 
                 return await this.TratarRetornoOperacao<IList<Modelo.Relatorios.VendaCombustivelDTO>>(response);

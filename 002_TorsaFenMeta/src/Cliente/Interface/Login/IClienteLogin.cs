@@ -13,11 +13,12 @@ namespace TorsaFen.Meta.Cliente.Interface.Login
     /// licence, device and user messages.
     /// </summary>
     public interface IClienteLogin
-    {/// <summary>
-     /// Executa a validacao de conexao.
-     /// </summary>
-     /// <param name="cnpj"></param>
-     /// <returns></returns>
+    {
+        /// <summary>
+        /// Executa a validacao de conexao.
+        /// </summary>
+        /// <param name="cnpj"></param>
+        /// <returns></returns>
         Task<bool> Ping(string cnpj);
 
         /// <summary>
