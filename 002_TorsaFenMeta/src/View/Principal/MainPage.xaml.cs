@@ -14,7 +14,7 @@ namespace TorsaFen.Meta.View.Principal
 
             // On UWP the side menu is shown as a popover instead of the platform's default master
             // behaviour.
-            if (Device.RuntimePlatform == "UWP")
+            if (Device.RuntimePlatform == Device.UWP)
                 this.MasterBehavior = MasterBehavior.Popover;
         }
 

@@ -104,7 +104,7 @@ namespace TorsaFen.Meta.View.Principal
                 CaminhoImagem = "trocaPrecoCombustivel.png"
             });
             #endregion
-            (this.BindingContext as MasterViewModel).CarregarMenus(this.OpcoesMenuPrincipal);
+            viewModel.CarregarMenus(this.OpcoesMenuPrincipal);
         }
 
         private void EventoAbrirPortalIxriVel()

@@ -4,7 +4,7 @@ namespace TorsaFen.Meta.View.Relatorios
 	using Xamarin.Forms.Xaml;
 
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class ProjecaoVendaFiltroPage : global::Xamarin.Forms.ContentPage
+	public partial class ProjecaoVendaFiltroPage : ContentPage
 	{
 		/// <summary>
 		/// Code-behind sets no BindingContext; all XAML bindings rely on one assigned externally.

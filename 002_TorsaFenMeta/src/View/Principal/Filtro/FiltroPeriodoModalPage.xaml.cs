@@ -9,7 +9,7 @@ using Xamarin.Forms.Xaml;
 
 namespace TorsaFen.Meta.View.Principal.Filtro
 {
-    public partial class FiltroPeriodoModalPage : Rg.Plugins.Popup.Pages.PopupPage
+    public partial class FiltroPeriodoModalPage : PopupPage
     {
         public DateTime? DataInicio { get; set; }
         public DateTime? DataTermino { get; set; }
@@ -55,7 +55,7 @@ namespace TorsaFen.Meta.View.Principal.Filtro
             CloseAllPopup();
         }
 
-        private async void LoginButton_Clicked(object sender, EventArgs e)
+        private async void EventoFiltrarPeriodo(object sender, EventArgs e)
         {
             try
             {

@@ -16,7 +16,7 @@ using Xamarin.Forms.Xaml;
 
 namespace TorsaFen.Meta.View.Principal.Filtro
 {
-    public partial class FotoModalPage : Rg.Plugins.Popup.Pages.PopupPage
+    public partial class FotoModalPage : PopupPage
     {
         public HomeViewModel ViewModel { get; set; }
 
@@ -109,7 +109,7 @@ namespace TorsaFen.Meta.View.Principal.Filtro
 
                     IUsuario usuario = ArquivosSistema.Instancia.ObterUsuarioLogado();
                     usuario.Rotacao = rotacao;
-                    this.ViewModel.CarregarFotoPerfil(Xamarin.Forms.ImageSource.FromFile("sem_foto.jpg"), rotacao);
+                    this.ViewModel.CarregarFotoPerfil(ImageSource.FromFile("sem_foto.jpg"), rotacao);
                     // A null byte array is what asks the server to remove the stored photo.
                     await FactoryClienteRest.Instancia.ParceiroNegocio.ArmazenarFoto(usuario, null, rotacao);
                     await PopupNavigation.Instance.PopAllAsync(true);
@@ -158,7 +158,7 @@ namespace TorsaFen.Meta.View.Principal.Filtro
             catch (Exception ex)
             {
                 viewModelLogo.ImageByte = null;
-                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Seleção de foto", "Desculpe, ocorreu um erro ao selecionar a foto. Por favor, tente novamente!\n\nMotivo: "+ex.Message, "Entendi");
+                await Application.Current.MainPage.DisplayAlert("Seleção de foto", "Desculpe, ocorreu um erro ao selecionar a foto. Por favor, tente novamente!\n\nMotivo: "+ex.Message, "Entendi");
             }
         }
 
@@ -179,7 +179,7 @@ namespace TorsaFen.Meta.View.Principal.Filtro
                     viewModelLogo.ImageByte = this.RedimencionarImagem(bytearr, 300f, 300f);
                     // The factory makes a new MemoryStream on every load, because a stream can
                     // only be read once.
-                    viewModelLogo.Imagem = Xamarin.Forms.ImageSource.FromStream(() => new MemoryStream(viewModelLogo.ImageByte));
+                    viewModelLogo.Imagem = ImageSource.FromStream(() => new MemoryStream(viewModelLogo.ImageByte));
                     viewModelLogo.OnPropertyChanged(nameof(LogoViewModel.Imagem));
                     viewModelLogo.OnPropertyChanged(nameof(LogoViewModel.Rotacao));
                 }
@@ -196,7 +196,7 @@ namespace TorsaFen.Meta.View.Principal.Filtro
                 var bytearr = ConverterImagemParaArrayByte(stream);
                 viewModelLogo.Rotacao = 0;
                 viewModelLogo.ImageByte = this.RedimencionarImagem(bytearr, 300f, 300f);
-                viewModelLogo.Imagem = Xamarin.Forms.ImageSource.FromStream(() => new MemoryStream(viewModelLogo.ImageByte));
+                viewModelLogo.Imagem = ImageSource.FromStream(() => new MemoryStream(viewModelLogo.ImageByte));
                 viewModelLogo.OnPropertyChanged(nameof(LogoViewModel.Imagem));
                 viewModelLogo.OnPropertyChanged(nameof(LogoViewModel.Rotacao));
             }
@@ -204,16 +204,13 @@ namespace TorsaFen.Meta.View.Principal.Filtro
 
         private static byte[] ConverterImagemParaArrayByte(Stream stream)
         {
-            byte[] byteArray = null;
             using (stream)
             using (var streamfoto = new MemoryStream())
             {
                 // Copies from the stream's current position; the source stream is disposed here.
                 stream.CopyTo(streamfoto);
-                byteArray = streamfoto.ToArray();
+                return streamfoto.ToArray();
             }
-
-            return byteArray;
         }
 
         private static byte[] ConverterImagemParaArrayByte(ImageSource imagem)

@@ -9,7 +9,7 @@ using Xamarin.Forms.Xaml;
 
 namespace TorsaFen.Meta.View.Principal.Filtro
 {
-    public partial class TokenModalPage : Rg.Plugins.Popup.Pages.PopupPage
+    public partial class TokenModalPage : PopupPage
     {
         public TokenViewModel ViewModel { get; set; }
 

@@ -96,7 +96,7 @@ namespace TorsaFen.Meta.View.Relatorios.Turno
                 VerticalScrollBarVisibility = ScrollBarVisibility.Always,
                 HasUnevenRows = true
             };
-            movimentacoesList.SetBinding(ItemsView<Cell>.ItemsSourceProperty, new Binding("Movimentacoes"));
+            movimentacoesList.SetBinding(ListView.ItemsSourceProperty, new Binding("Movimentacoes"));
             movimentacoesList.ItemTemplate = CreateGrupoTemplate();
             movimentacoesContent.Children.Add(movimentacoesList);
 
@@ -209,7 +209,7 @@ namespace TorsaFen.Meta.View.Relatorios.Turno
                 VerticalOptions = LayoutOptions.StartAndExpand,
                 BackgroundColor = Color.White
             };
-            finalizadorasList.SetBinding(ItemsView<Cell>.ItemsSourceProperty, new Binding("Finalizadoras"));
+            finalizadorasList.SetBinding(ListView.ItemsSourceProperty, new Binding("Finalizadoras"));
             finalizadorasList.ItemTemplate = CreateFinalizadoraGrupoTemplate();
             finalizadorasContent.Children.Add(finalizadorasList);
 
