@@ -81,17 +81,17 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
                     if (vendasFiltradas != null && vendasFiltradas.Count > 0)
                     {
                         // The result view model gets its data only after navigation returns it.
-                        var values = await Navegar(typeof(ClienteCurvaABCResultadoViewModel));
-                        (values as ClienteCurvaABCResultadoViewModel).BuscarVendas(vendasFiltradas);
+                        var viewModel = await Navegar(typeof(ClienteCurvaABCResultadoViewModel));
+                        (viewModel as ClienteCurvaABCResultadoViewModel).BuscarVendas(vendasFiltradas);
                     }
                     else
                     {
-                        await Application.Current.MainPage.DisplayAlert("TalleVex", $"Não há vendas registradas no período informado.", "ENTENDI");
+                        await Application.Current.MainPage.DisplayAlert("TalleVex", "Não há vendas registradas no período informado.", "ENTENDI");
                     }
                 }
                 else
                 {
-                    await Application.Current.MainPage.DisplayAlert("Informação", $"Selecione uma empresa antes de continuar.", "ENTENDI");
+                    await Application.Current.MainPage.DisplayAlert("Informação", "Selecione uma empresa antes de continuar.", "ENTENDI");
                 }
 
             }

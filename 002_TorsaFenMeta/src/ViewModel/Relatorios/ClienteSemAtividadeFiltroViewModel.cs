@@ -48,12 +48,9 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
 
         private void LimparCampos()
         {
-            Empresa emp = new Empresa();
             // A cleared selection has IdEmpresa left at its default, which the search treats as no
             // company chosen.
-            emp.DescricaoEmpresa = "NENHUM";
-
-            CarregarEmpresaSelecionada(emp);
+            CarregarEmpresaSelecionada(new Empresa { DescricaoEmpresa = "NENHUM" });
         }
 
         private async void EventoBuscarClientesSemMovimento()

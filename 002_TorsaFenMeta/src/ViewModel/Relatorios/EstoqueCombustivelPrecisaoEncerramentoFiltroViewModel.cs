@@ -58,10 +58,7 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
 
         private void LimparCampos()
         {
-            Empresa emp = new Empresa();
-            emp.DescricaoEmpresa = "NENHUM";
-
-            CarregarEmpresaSelecionada(emp);
+            CarregarEmpresaSelecionada(new Empresa { DescricaoEmpresa = "NENHUM" });
             // CarregarEmpresaSelecionada already reloads the fuels, so clearing triggers two
             // loads.
             CarregarCombustiveis();

@@ -54,10 +54,7 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
 
         private void LimparCampos()
         {
-            Empresa emp = new Empresa();
-            emp.DescricaoEmpresa = "NENHUM";
-
-            CarregarEmpresaSelecionada(emp);
+            CarregarEmpresaSelecionada(new Empresa { DescricaoEmpresa = "NENHUM" });
             CarregarCamposData();
         }
 

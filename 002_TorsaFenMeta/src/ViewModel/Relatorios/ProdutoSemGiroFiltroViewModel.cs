@@ -97,7 +97,7 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
 
                         if (listaProdutos != null && listaProdutos.Count > 0)
                         {
-                            ProdutoSemGiroResultadoViewModel viewModel = (await Navegar(typeof(ProdutoSemGiroResultadoViewModel)) as ProdutoSemGiroResultadoViewModel);
+                            ProdutoSemGiroResultadoViewModel viewModel = await Navegar(typeof(ProdutoSemGiroResultadoViewModel)) as ProdutoSemGiroResultadoViewModel;
                             // Navegar returns the new view model; the list is handed over after
                             // navigation, so the result screen fills after it appears.
                             viewModel.BuscarProdutosSemGiro(listaProdutos);

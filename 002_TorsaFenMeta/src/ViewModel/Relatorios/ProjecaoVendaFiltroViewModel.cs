@@ -172,7 +172,7 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
 
                     if (listaProjecaoVenda != null && listaProjecaoVenda.Count > 0)
                     {
-                        ProjecaoVendaResultadoViewModel viewModel = (await Navegar(typeof(ProjecaoVendaResultadoViewModel)) as ProjecaoVendaResultadoViewModel);
+                        ProjecaoVendaResultadoViewModel viewModel = await Navegar(typeof(ProjecaoVendaResultadoViewModel)) as ProjecaoVendaResultadoViewModel;
                         viewModel.BuscarProjecaoVendaCombustivel(listaProjecaoVenda, DataInicio, DataTermino);
                     }
                     else

@@ -242,14 +242,14 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
                     filtroCombustiveis = Combustiveis.Where(x => x.Selecionado).ToList();
                 }
 
-                IList<RankingFrentistasDetalhe> listaEstoqueAtual = await FactoryClienteRest.Instancia.RelatoriosVenda.ObterVendaCombustivelPorFuncionario(DataInicial, DataFinal, Empresa.IdEmpresa, filtroCombustiveis);
+                IList<RankingFrentistasDetalhe> listaRankingFrentistas = await FactoryClienteRest.Instancia.RelatoriosVenda.ObterVendaCombustivelPorFuncionario(DataInicial, DataFinal, Empresa.IdEmpresa, filtroCombustiveis);
 
                 AlterarStatusBotaoParaAguardando(false);
 
-                if (listaEstoqueAtual != null && listaEstoqueAtual.Count > 0)
+                if (listaRankingFrentistas != null && listaRankingFrentistas.Count > 0)
                 {
-                    RankingPorFrentistasResultadoViewModel viewModel = (await Navegar(typeof(RankingPorFrentistasResultadoViewModel)) as RankingPorFrentistasResultadoViewModel);
-                    viewModel.BuscarRankingFrentistas(listaEstoqueAtual);
+                    RankingPorFrentistasResultadoViewModel viewModel = await Navegar(typeof(RankingPorFrentistasResultadoViewModel)) as RankingPorFrentistasResultadoViewModel;
+                    viewModel.BuscarRankingFrentistas(listaRankingFrentistas);
                 }
                 else
                 {

@@ -41,7 +41,7 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
 
         #region Metodo
 
-        public async void BuscarRankingFrentistas(IList<RankingFrentistasDetalhe> listaEstoqueAtual)
+        public async void BuscarRankingFrentistas(IList<RankingFrentistasDetalhe> listaRankingFrentistas)
         {
             try
             {
@@ -49,9 +49,9 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
                 // unlike the products screen.
                 RankingPorFrentistas = new ObservableCollection<RankingFrentistasDetalhe>();
 
-                if (listaEstoqueAtual != null && listaEstoqueAtual.Count > 0)
+                if (listaRankingFrentistas != null && listaRankingFrentistas.Count > 0)
                 {
-                    foreach (var item in listaEstoqueAtual)
+                    foreach (var item in listaRankingFrentistas)
                     {
                         RankingPorFrentistas.Add(item);
                     }

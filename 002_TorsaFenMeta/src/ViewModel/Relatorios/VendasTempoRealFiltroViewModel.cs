@@ -29,7 +29,7 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
         private IEmpresa empresa;
         private DateTime dataFinal;
         private DateTime dataInicial;
-        private ObservableCollection<Combustivel> combustiveis { get; set; }
+        private ObservableCollection<Combustivel> combustiveis;
 
 		public VendasTempoRealFiltroViewModel() : base(typeof(VendasTempoRealFiltroPage))
 		{
@@ -177,9 +177,7 @@ namespace TorsaFen.Meta.ViewModel.Relatorios
 
 				// The end of the period is always today, taken without a time of day. The
 				// dataFinal field is not used here.
-				var datafinalFormatada = DateTime.Today;
-
-                var vendasFiltradas = await FactoryClienteRest.Instancia.RelatoriosVenda.ObterVendaCombustivelEmTempoReal(DataInicial, datafinalFormatada, Empresa.IdEmpresa, listaSelecionados);
+                var vendasFiltradas = await FactoryClienteRest.Instancia.RelatoriosVenda.ObterVendaCombustivelEmTempoReal(DataInicial, DateTime.Today, Empresa.IdEmpresa, listaSelecionados);
                 AlterarStatusBotaoParaAguardando(false);
 
 				if (vendasFiltradas != null && vendasFiltradas.Count > 0)

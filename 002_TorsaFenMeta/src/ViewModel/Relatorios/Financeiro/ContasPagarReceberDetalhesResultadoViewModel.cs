@@ -73,13 +73,13 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.Financeiro
                 // total.
                 if (contasPorParceiro.Count() > 0)
                 {
-                     ContasPagarReceber c = new ContasPagarReceber();
-                    c.NomeRazao = item.NomeRazao;
-                    c.ListaPorParceiro = contasPorParceiro.ToList();
+                    ContasPagarReceber contaParceiro = new ContasPagarReceber();
+                    contaParceiro.NomeRazao = item.NomeRazao;
+                    contaParceiro.ListaPorParceiro = contasPorParceiro.ToList();
                     // The partner total is recomputed from the kept titles only, e.g. titles of
                     // 100.00 and 50.00 with only the first type chosen give 100.00.
-                    c.TotalTitulo = contasPorParceiro.Sum(x => x.TotalTitulo);
-                    ContasPagarReceber.Add(c);
+                    contaParceiro.TotalTitulo = contasPorParceiro.Sum(x => x.TotalTitulo);
+                    ContasPagarReceber.Add(contaParceiro);
                 }
                 
             }
@@ -152,10 +152,10 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.Financeiro
                 // throws and lands in the catch.
                 if (this.Empresa.IdEmpresa > 0)
                 {
-                    var filtroRomaneio = await Navegar(typeof(Filtro.FiltroTipoTituloViewModel)) as Filtro.FiltroTipoTituloViewModel;
+                    var filtroTipoTitulo = await Navegar(typeof(Filtro.FiltroTipoTituloViewModel)) as Filtro.FiltroTipoTituloViewModel;
                     // The picker gets the account kind and the current selection so it can show
                     // what is already chosen.
-                    filtroRomaneio.CarregarTipoTirulo(this.TipoConta, this.TipoTitulo);
+                    filtroTipoTitulo.CarregarTipoTirulo(this.TipoConta, this.TipoTitulo);
                 }
                 else
                 {

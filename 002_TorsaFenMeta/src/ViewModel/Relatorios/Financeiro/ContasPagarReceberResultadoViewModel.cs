@@ -84,7 +84,7 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.Financeiro
                                               }).ToList()
 
 
-                                          }).ToList().ToList();
+                                          }).ToList();
 
                     foreach (var conta in listaPorDescricao)
                     {

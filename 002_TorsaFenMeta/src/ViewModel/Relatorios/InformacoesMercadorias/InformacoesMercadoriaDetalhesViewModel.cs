@@ -50,16 +50,16 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.InformacoesMercadorias
         /// Fetches the latest purchase invoices for the tapped row's product and opens the cost
         /// price screen when any exist; a null row does nothing.
         /// </summary>
-        private async void EventoSelecionarMercadoria(ItemDetalhesMercadoria informacoesMercadoria)
+        private async void EventoSelecionarMercadoria(ItemDetalhesMercadoria itemDetalhes)
         {
             try
             {
 
-                if (informacoesMercadoria != null)
+                if (itemDetalhes != null)
                 {
-                    Modelo.InformacoesMercadoria inf = informacoesMercadoria.InformacoesMercadoria;
+                    Modelo.InformacoesMercadoria informacoesMercadoria = itemDetalhes.InformacoesMercadoria;
                     // Always queries by company and product id, whichever row was tapped.
-                    IList<Modelo.NotaEntrada> lista = await Cliente.FactoryClienteRest.Instancia.RelatoriosMercadoria.ObterUltimasNotasEntrada(inf.IdEmpresa, inf.IdCombustivel);
+                    IList<Modelo.NotaEntrada> lista = await Cliente.FactoryClienteRest.Instancia.RelatoriosMercadoria.ObterUltimasNotasEntrada(informacoesMercadoria.IdEmpresa, informacoesMercadoria.IdCombustivel);
 
                     if (lista != null && lista.Count > 0)
                     {
@@ -72,7 +72,7 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.InformacoesMercadorias
                     }
                     // An empty or null result keeps the user on this screen with a notice instead
                     // of opening an empty list.
-                    await Application.Current.MainPage.DisplayAlert("TalleVex","Não há notas para o "+ inf.TipoMercadoria +" selecionado.", "ENTENDI");                    
+                    await Application.Current.MainPage.DisplayAlert("TalleVex","Não há notas para o "+ informacoesMercadoria.TipoMercadoria +" selecionado.", "ENTENDI");                    
                 }
             }
             catch (Exception ex)

@@ -173,13 +173,13 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.InformacoesMercadorias
                     this.AlterarStatusBotaoParaAguardando(true);
                     // "0" is sent when no subgroup list is chosen; otherwise the ids are joined
                     // with commas, e.g. 3, 7 and 9 become "3,7,9".
-                    String IdsSubGrupos = "0";
+                    String idsSubGrupos = "0";
                     if (SubGrupo.ListaSubGrupos != null && SubGrupo.ListaSubGrupos.Count > 0)
                     {
-                        IdsSubGrupos = SubGrupo.ListaSubGrupos.Select(x => x.Id).GerarTextoComOsIdentificadoresDivididosPorVirgula();
+                        idsSubGrupos = SubGrupo.ListaSubGrupos.Select(x => x.Id).GerarTextoComOsIdentificadoresDivididosPorVirgula();
                     }
 
-                    IList<Modelo.InformacoesMercadoria> lista = await Cliente.FactoryClienteRest.Instancia.RelatoriosMercadoria.ObterInformacoesMercadoria(Empresa.IdEmpresa, this.Grupo.Id, this.SubGrupo.Id, IdsSubGrupos);
+                    IList<Modelo.InformacoesMercadoria> lista = await Cliente.FactoryClienteRest.Instancia.RelatoriosMercadoria.ObterInformacoesMercadoria(Empresa.IdEmpresa, this.Grupo.Id, this.SubGrupo.Id, idsSubGrupos);
                     this.AlterarStatusBotaoParaAguardando(false);
 
                     // An empty or null result keeps the filter screen open with a notice instead

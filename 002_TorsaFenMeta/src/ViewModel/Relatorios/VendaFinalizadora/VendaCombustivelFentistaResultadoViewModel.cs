@@ -71,7 +71,7 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaFinalizadora
                         };
                         // Example: a partner with 250 out of a total of 1000 gives 250 * 100 /
                         // 1000 = 25, a percentage and not a fraction.
-                        vendaCombustivelDTO.Porcentagem = (float)((((vendaCombustivelDTO.ValorTotalVenda * valorPorcentagem))) / totalCalculo);
+                        vendaCombustivelDTO.Porcentagem = (float)(vendaCombustivelDTO.ValorTotalVenda * valorPorcentagem / totalCalculo);
                         vendaCombustivelDTO.NomeParceiroNegocio = String.IsNullOrWhiteSpace(nomeParceiroNegocio) ? "SEM VINCULADO COM PARCEIRO DE NEGÓCIO" : nomeParceiroNegocio;
 
                         listaProcessada.Add(vendaCombustivelDTO);
@@ -79,8 +79,8 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaFinalizadora
 
                     // The list is filled only after every group is built, so it shows the largest
                     // share first no matter what order the groups came in.
-                    foreach (var producaoCombustivel in listaProcessada.OrderByDescending(x => x.Porcentagem))
-                        VendasCombustivel.Add(producaoCombustivel);
+                    foreach (var vendaCombustivel in listaProcessada.OrderByDescending(x => x.Porcentagem))
+                        VendasCombustivel.Add(vendaCombustivel);
                     
                     OnPropertyChanged(nameof(VendasCombustivel));
                 }
@@ -112,8 +112,8 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaFinalizadora
             }
             catch (Exception e)
             {
-                String sms = "Ocorreu um erro ao selecionar um parceiro. Por favor, entre em contato com o Suporte da Vertice Sistemas.\nMotivo: " + e.Message;
-                await MostrarMensagemErroEVoltarTelaAnterior(sms);
+                String mensagemErro = "Ocorreu um erro ao selecionar um parceiro. Por favor, entre em contato com o Suporte da Vertice Sistemas.\nMotivo: " + e.Message;
+                await MostrarMensagemErroEVoltarTelaAnterior(mensagemErro);
             }
         }
     }

@@ -82,7 +82,7 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaFinalizadora
                             ValorTotalVenda = grupo.Sum(x => x.ValorTotalVenda),
                             VendaCaixaLitros = grupo.Sum(x => x.VendaCaixaLitros)
                         };
-                        vendaCombustivelDTO.Porcentagem = (float)((((vendaCombustivelDTO.ValorTotalVenda * valorPorcentagem))) / totalCalculo);
+                        vendaCombustivelDTO.Porcentagem = (float)(vendaCombustivelDTO.ValorTotalVenda * valorPorcentagem / totalCalculo);
                         
                         // Chart entries keep the order the groups came in, while the list below is
                         // sorted, so the chart and the list can show slices in different orders.
@@ -96,8 +96,8 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaFinalizadora
                         listaProcessada.Add(vendaCombustivelDTO);
                     }
 
-                    foreach (var producaoCombustivel in listaProcessada.OrderByDescending(x => x.Porcentagem))
-                        VendasCombustivel.Add(producaoCombustivel);
+                    foreach (var vendaCombustivel in listaProcessada.OrderByDescending(x => x.Porcentagem))
+                        VendasCombustivel.Add(vendaCombustivel);
 
                     OnPropertyChanged(nameof(Grafico));
                     OnPropertyChanged(nameof(VendasCombustivel));

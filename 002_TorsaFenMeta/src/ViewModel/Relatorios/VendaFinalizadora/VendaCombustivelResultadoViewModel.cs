@@ -95,7 +95,7 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaFinalizadora
                             CorCombustivel = TorsaFen.Meta.Util.Util.ObterCor(posicao)
                         };
                         // Example: 300 out of a total of 1200 gives 300 * 100 / 1200 = 25.
-                        vendaCombustivelDTO.Porcentagem = (float)((((vendaCombustivelDTO.ValorTotalVenda * valorPorcentagem))) / TotalValor);
+                        vendaCombustivelDTO.Porcentagem = (float)(vendaCombustivelDTO.ValorTotalVenda * valorPorcentagem / TotalValor);
                         // The group's raw rows are kept so a tap can pass them on to the next
                         // screen, which groups them again.
                         vendaCombustivelDTO.ListaVendaCombustivel = grupo.ToList();
@@ -110,8 +110,8 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaFinalizadora
                         posicao++;
                     }
 
-                    foreach (var producaoCombustivel in listaProcessada.OrderByDescending(x => x.Porcentagem))
-                        VendasCombustivel.Add(producaoCombustivel);
+                    foreach (var vendaCombustivel in listaProcessada.OrderByDescending(x => x.Porcentagem))
+                        VendasCombustivel.Add(vendaCombustivel);
 
                     // The chart object is the same one as before; raising the change makes the
                     // view draw it again with the entries just added.
@@ -134,21 +134,21 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaFinalizadora
                 OnPropertyChanged(nameof(Carregando));
             }
         }
-        private async void EventoSelecionarCombustivel(VendaCombustivelDTO finalizadora)
+        private async void EventoSelecionarCombustivel(VendaCombustivelDTO venda)
         {
             try
             {
                 // Both screens receive the same three arguments: the group's rows and then the
                 // start and end of the period.
                 if (TipoFiltro == "TOTAL POR FINALIZADORA")
-                    await Navegar(typeof(VendaCombustivelFinalizadoraResultadoViewModel), finalizadora.ListaVendaCombustivel, Inicio, Termino);
+                    await Navegar(typeof(VendaCombustivelFinalizadoraResultadoViewModel), venda.ListaVendaCombustivel, Inicio, Termino);
                 else
-                    await Navegar(typeof(VendaCombustivelFentistaResultadoViewModel), finalizadora.ListaVendaCombustivel, Inicio, Termino);
+                    await Navegar(typeof(VendaCombustivelFentistaResultadoViewModel), venda.ListaVendaCombustivel, Inicio, Termino);
             }
             catch (Exception e)
             {
-                String sms = "Ocorreu um erro ao selecionar uma finalizadora. Por favor, entre em contato com o Suporte da Vertice Sistemas.\nMotivo: " + e.Message;
-                await MostrarMensagemErroEVoltarTelaAnterior(sms);
+                String mensagemErro = "Ocorreu um erro ao selecionar uma finalizadora. Por favor, entre em contato com o Suporte da Vertice Sistemas.\nMotivo: " + e.Message;
+                await MostrarMensagemErroEVoltarTelaAnterior(mensagemErro);
             }
         }
     }

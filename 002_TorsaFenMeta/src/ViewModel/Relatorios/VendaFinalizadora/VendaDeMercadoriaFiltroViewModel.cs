@@ -155,8 +155,8 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaFinalizadora
                 {
                     // The target view model is created by navigation and then filled. If the cast
                     // returns null, the next call throws and goes to the error handler.
-                    var argGruposViewModel = (await this.Navegar(typeof(FiltroGrupoViewModel)) as FiltroGrupoViewModel);
-                    argGruposViewModel.CarregarGrupos(this.Empresa);
+                    var filtroGrupoViewModel = await this.Navegar(typeof(FiltroGrupoViewModel)) as FiltroGrupoViewModel;
+                    filtroGrupoViewModel.CarregarGrupos(this.Empresa);
                 }
                 else
                 {
@@ -189,8 +189,8 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaFinalizadora
                 {
                     // The subgroup screen receives the current group and subgroup so that it can
                     // narrow and pre-mark its list.
-                    var argSubGrupoViewModel = (await this.Navegar(typeof(FiltroSubGrupoViewModel)) as FiltroSubGrupoViewModel);
-                    argSubGrupoViewModel.CarregarSubGrupos(this.Empresa, this.Grupo, this.SubGrupo);
+                    var filtroSubGrupoViewModel = await this.Navegar(typeof(FiltroSubGrupoViewModel)) as FiltroSubGrupoViewModel;
+                    filtroSubGrupoViewModel.CarregarSubGrupos(this.Empresa, this.Grupo, this.SubGrupo);
                 }
                 else
                 {
@@ -230,12 +230,12 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaFinalizadora
                         // The button goes back to normal straight after the fetch, before
                         // navigating. The finally block resets it again if anything throws.
                         this.AlterarStatusBotaoParaAguardando(true);
-                        var objetos = await ObterVendaMercadoria(idsSubGrupos);
+                        var listaVendaMercadoria = await ObterVendaMercadoria(idsSubGrupos);
                         this.AlterarStatusBotaoParaAguardando(false);
 
-                        if (objetos != null && objetos.Count > 0)
+                        if (listaVendaMercadoria != null && listaVendaMercadoria.Count > 0)
                         {
-                            await Navegar(typeof(VendaDeMercadoriaResultadoViewModel), objetos);
+                            await Navegar(typeof(VendaDeMercadoriaResultadoViewModel), listaVendaMercadoria);
                         }
                         else
                         {
@@ -275,9 +275,8 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaFinalizadora
             ETipoMercadoria? tipoMercadoria = null;
             // The empty company id is sent as a string. The subgroup ids go as a comma-separated
             // list, and the merchandise type is left null.
-            var retornoVenda = await FactoryClienteRest.Instancia.RelatoriosVenda.ObterVendaMercadoria(this.DataInicial, this.DataFinal, 2, this.Empresa.IdEmpresa.ToString(), idsSubGrupos, tipoMercadoria, this.TipoCustoMercadoria.IdTipoCusto);
+            var lista = await FactoryClienteRest.Instancia.RelatoriosVenda.ObterVendaMercadoria(this.DataInicial, this.DataFinal, 2, this.Empresa.IdEmpresa.ToString(), idsSubGrupos, tipoMercadoria, this.TipoCustoMercadoria.IdTipoCusto);
 
-            var lista = retornoVenda;
             if (lista != null && lista.Count > 0)
             {
                 // Scale factor that turns the ratios into percentages.

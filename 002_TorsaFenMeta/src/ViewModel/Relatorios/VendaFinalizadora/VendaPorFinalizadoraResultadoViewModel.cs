@@ -77,7 +77,7 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaFinalizadora
                 LabelTextSize = 30
             };
 
-            ComandoSelecionarFinalizadora = new Command<Modelo.VendaPorFinalizadora>(EventoSelecionarContasPagarReceber);
+            ComandoSelecionarFinalizadora = new Command<Modelo.VendaPorFinalizadora>(EventoSelecionarFinalizadora);
         }
 
         public async void CarregarVendasPorFinalizadora(IList<Modelo.VendaPorFinalizadora> lista)
@@ -124,9 +124,9 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaFinalizadora
                         }
                     }
 
-                    foreach (var finalizadoras in novaLista.OrderByDescending(x => x.Porcentagem))
+                    foreach (var finalizadora in novaLista.OrderByDescending(x => x.Porcentagem))
                     {
-                        VendasPorFinalizadora.Add(finalizadoras);
+                        VendasPorFinalizadora.Add(finalizadora);
                     }
 
                     // The shown total is the sum after netting and without the change line, so it
@@ -154,7 +154,7 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaFinalizadora
             }
         }
 
-        private async void EventoSelecionarContasPagarReceber(Modelo.VendaPorFinalizadora finalizadora)
+        private async void EventoSelecionarFinalizadora(Modelo.VendaPorFinalizadora finalizadora)
         {
             try
             {

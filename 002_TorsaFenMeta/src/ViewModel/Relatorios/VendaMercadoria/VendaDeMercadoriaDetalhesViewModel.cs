@@ -25,9 +25,9 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaMercadoria
 
             // If parametros[0] is a different type, the cast gives null and the collection
             // constructor throws.
-            var listaVendaDeCombustiveis = parametros[0] as IList<VendaMercadoriaDTO>;
+            var listaVendaMercadoria = parametros[0] as IList<VendaMercadoriaDTO>;
 
-            this.VendasMercadoria = new ObservableCollection<VendaMercadoriaDTO>(listaVendaDeCombustiveis);
+            this.VendasMercadoria = new ObservableCollection<VendaMercadoriaDTO>(listaVendaMercadoria);
         }
     }
 }

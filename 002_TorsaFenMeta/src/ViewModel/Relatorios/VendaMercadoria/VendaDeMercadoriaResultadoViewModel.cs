@@ -36,13 +36,13 @@ namespace TorsaFen.Meta.ViewModel.Relatorios.VendaMercadoria
         {
             this.Carregando = true;
 
-            var listaVendaDeCombustiveis = parametros[0] as IList<VendaMercadoriaDTO>;
+            var listaVendaMercadoria = parametros[0] as IList<VendaMercadoriaDTO>;
 
-            this.VendasMercadoria = new ObservableCollection<VendaMercadoriaDTO>(listaVendaDeCombustiveis);
+            this.VendasMercadoria = new ObservableCollection<VendaMercadoriaDTO>(listaVendaMercadoria);
             // A null Valor or LucroBruto counts as zero. For example, values of 100, null and 50
             // give a total of 150.
-            this.ValorTotal = listaVendaDeCombustiveis.Sum(x => x.Valor.GetValueOrDefault());
-            this.TotalLucroBruto = listaVendaDeCombustiveis.Sum(x => x.LucroBruto.GetValueOrDefault());
+            this.ValorTotal = listaVendaMercadoria.Sum(x => x.Valor.GetValueOrDefault());
+            this.TotalLucroBruto = listaVendaMercadoria.Sum(x => x.LucroBruto.GetValueOrDefault());
 
             ComandoSelecionarVenda = new Command<VendaMercadoriaDTO>(EventoSelecionarVendaMercadoria);
         }
