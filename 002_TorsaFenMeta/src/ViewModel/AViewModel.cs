@@ -44,7 +44,7 @@ namespace TorsaFen.Meta.ViewModel
             try
             {
                 EAcaoTalleVex acao = viewModel.GetTypeAcao();
-                if (!(EAcaoTalleVex.None.Equals(acao)))
+                if (!EAcaoTalleVex.None.Equals(acao))
                 {
                     Modelo.IUsuario usuarioLogado = ArquivosSistema.Instancia.ObterUsuarioLogado();
                     // A user with no profile list is treated the same as one lacking the action,

@@ -104,7 +104,7 @@ namespace TorsaFen.Meta.ViewModel
         protected async Task MostrarMensagemErroEVoltarTelaAnterior(Exception ex)
         {
 
-            var mensagemExcecao = new DadosExcecao() { Mensagem = (ex.Message) };
+            var mensagemExcecao = new DadosExcecao() { Mensagem = ex.Message };
             await Navegar(typeof(MensagemErroViewModel), mensagemExcecao);
         }
 

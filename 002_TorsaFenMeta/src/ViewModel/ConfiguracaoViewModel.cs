@@ -84,7 +84,6 @@ namespace TorsaFen.Meta.ViewModel
         //Finaliza tela de configuração e redireciona para tela de login.
         private void EventoFinalizar() {
             RedirecionarPaginaParaLogin();
-            return;         
         }
 
         private async void EventoAbrirTelaMonitoramento() {

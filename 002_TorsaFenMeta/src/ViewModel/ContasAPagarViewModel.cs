@@ -50,8 +50,8 @@ namespace TorsaFen.Meta.ViewModel
             try
             {
                 var usuario = ArquivosSistema.Instancia.ObterUsuarioLogado(false);
-                var estoqueMinimo = await ArquivosSistema.Instancia.Banco.RepositorioContasPagar.TodosImp(usuario.Empresa.CNPJEmpresa);
-                foreach (var item in estoqueMinimo)
+                var contasPagar = await ArquivosSistema.Instancia.Banco.RepositorioContasPagar.TodosImp(usuario.Empresa.CNPJEmpresa);
+                foreach (var item in contasPagar)
                 {
                     this.ContasPagar.Add(item);
                 }
@@ -86,7 +86,7 @@ namespace TorsaFen.Meta.ViewModel
             }
         }
 
-        private async void Remover(ContasPagarDetalhe clienteSemLimite)
+        private async void Remover(ContasPagarDetalhe contaPagar)
         {
             try
             {
@@ -94,9 +94,9 @@ namespace TorsaFen.Meta.ViewModel
                 if (result)
                 {
                     // A missing notification id is passed as 0.
-                    await ArquivosSistema.Instancia.Banco.RepositorioContasPagar.RemoverDetalhe(clienteSemLimite.IdNotificacao.GetValueOrDefault());
+                    await ArquivosSistema.Instancia.Banco.RepositorioContasPagar.RemoverDetalhe(contaPagar.IdNotificacao.GetValueOrDefault());
                     // The item leaves the list only after the stored record is removed.
-                    this.ContasPagar.Remove(clienteSemLimite);
+                    this.ContasPagar.Remove(contaPagar);
                 }
             }
             catch (System.Exception ex)

@@ -26,12 +26,9 @@ namespace TorsaFen.Meta.ViewModel
 
         private ObservableCollection<OpcaoMenuPrincipal> opcoesMenuPrincipal;
 
-        /// <summary>
-        /// Get-only properties initialised to null and assigned only in the constructor.
-        /// </summary>
-        public Command ComandoMostraOpcao { get; } = null;
-        public Command ComandoMostraConfiguracao { get; } = null;
-        public Command ComandoMostraSobre { get; } = null;
+        public Command ComandoMostraOpcao { get; }
+        public Command ComandoMostraConfiguracao { get; }
+        public Command ComandoMostraSobre { get; }
 
         public NotificacoesViewModel() : base(typeof(TorsaFen.Meta.View.NotificacoesPage))
         {

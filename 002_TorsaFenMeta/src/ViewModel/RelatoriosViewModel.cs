@@ -38,9 +38,9 @@ namespace TorsaFen.Meta.ViewModel
 
         public RelatoriosViewModel() : base(typeof(RelatoriosPage))
         {
-            ComandoMostraOpcao = new Command(new Action<object>(ExecuteMostrarOpcao));
-            ComandoMostraSobre = new Command(new Action<object>(ExecuteMostrarSobre));
-            ComandoMostraConfiguracao = new Command(new Action<object>(ExecuteMostrarConfiguracao));
+            ComandoMostraOpcao = new Command(ExecuteMostrarOpcao);
+            ComandoMostraSobre = new Command(ExecuteMostrarSobre);
+            ComandoMostraConfiguracao = new Command(ExecuteMostrarConfiguracao);
 
             // Options are added in the order they appear in the menu; the list is built once per
             // instance and never changes afterwards.

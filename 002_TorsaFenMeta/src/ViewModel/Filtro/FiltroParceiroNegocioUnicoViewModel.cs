@@ -30,12 +30,12 @@ namespace TorsaFen.Meta.ViewModel.Filtro
             {
                 // An empty list reports false here, so the select-all box stays unticked when
                 // nothing has loaded.
-                if (this.Parceiros.Count.Equals(0))
+                if (this.Parceiros.Count == 0)
                     return false;
 
                 foreach (var item in this.Parceiros)
                 {
-                    if (item.Selecionado.Equals(false))
+                    if (!item.Selecionado)
                         return false;
                 }
 
@@ -103,8 +103,7 @@ namespace TorsaFen.Meta.ViewModel.Filtro
             {
                 string erro = "Ocorreu um erro ao carregar os Parceiros. Por favor, entre em contato com o Suporte da Meta Tecnologia.";
 
-                if (ex != null)
-                    erro += "\nMotivo: " + ex.Message;
+                erro += "\nMotivo: " + ex.Message;
 
                 await MostrarMensagemErroEVoltarTelaAnterior(erro);
             }

@@ -32,12 +32,12 @@ namespace TorsaFen.Meta.ViewModel.Filtro
         {
             get
             {
-                if (this.Parceiros.Count.Equals(0))
+                if (this.Parceiros.Count == 0)
                     return false;
 
                 foreach (var item in this.Parceiros)
                 {
-                    if (item.Selecionado.Equals(false))
+                    if (!item.Selecionado)
                         return false;
                 }
 
@@ -122,8 +122,7 @@ namespace TorsaFen.Meta.ViewModel.Filtro
             {
                 string erro = "Ocorreu um erro ao carregar os Parceiros. Por favor, entre em contato com o Suporte da Meta Tecnologia.";
 
-                if (ex != null)
-                    erro += "\nMotivo: " + ex.Message;
+                erro += "\nMotivo: " + ex.Message;
 
                 await MostrarMensagemErroEVoltarTelaAnterior(erro);
             }

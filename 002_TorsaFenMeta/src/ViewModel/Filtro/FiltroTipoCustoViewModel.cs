@@ -81,7 +81,7 @@ namespace TorsaFen.Meta.ViewModel.Filtro
                 {
                     var viewModelAnterior = await VoltarAnteriorRetornandoViewModel();
                     if (viewModelAnterior != null)
-                        ((Relatorios.VendaFinalizadora.VendaDeMercadoriaFiltroViewModel)(object)viewModelAnterior).CarregarTipoCustoSelecionado(tipoCusto);
+                        ((Relatorios.VendaFinalizadora.VendaDeMercadoriaFiltroViewModel)viewModelAnterior).CarregarTipoCustoSelecionado(tipoCusto);
                 }
             }
             catch (Exception ex)

@@ -67,7 +67,7 @@ namespace TorsaFen.Meta.ViewModel.Filtro
                 {
                     var viewModelAnterior = await VoltarAnteriorRetornandoViewModel();
                     if (viewModelAnterior != null)
-                        ((TorsaFen.Meta.ViewModel.Posto.AlterarPrecosCombustiveisViewModel)(object)viewModelAnterior).CarregarTipoPrecoSelecionado(tipoPreco);
+                        ((TorsaFen.Meta.ViewModel.Posto.AlterarPrecosCombustiveisViewModel)viewModelAnterior).CarregarTipoPrecoSelecionado(tipoPreco);
                 }
             }
             catch (Exception ex)

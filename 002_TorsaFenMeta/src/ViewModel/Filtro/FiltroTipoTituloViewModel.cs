@@ -28,7 +28,7 @@ namespace TorsaFen.Meta.ViewModel.Filtro
         {
             get
             {
-                if (TiposTitulo.Count.Equals(0))
+                if (TiposTitulo.Count == 0)
                     return false;
 
                 foreach (var item in TiposTitulo)

@@ -98,7 +98,7 @@ namespace TorsaFen.Meta.ViewModel.Financeiro
                 else
                 {
                     this.Parceiro.Id = 0;
-                    this.Parceiro.NomeRazao = "TODOS"; ;
+                    this.Parceiro.NomeRazao = "TODOS";
                 }
                 OnPropertyChanged(nameof(Parceiro));
             }
@@ -179,7 +179,7 @@ namespace TorsaFen.Meta.ViewModel.Financeiro
                                this.TipoTituloSelecionado.ListaTitulo.Select(x => x.Id).GerarTextoComOsIdentificadoresDivididosPorVirgula() :
                                "-1";
                     
-                    long? idParceiro = (!this.Parceiro.IsNotNull()) ? default(long?) : this.Parceiro.Id;
+                    long? idParceiro = this.Parceiro.IsNull() ? default(long?) : this.Parceiro.Id;
 
                     IEnumerable<AprovacaoLancamento> lancamentos = await FactoryClienteRest.Instancia.RelatoriosFinanceiro.ObterPendenciasAprovacao(this.Empresa.IdEmpresa, DataInicio, DataTermino, stringTipoTitulos, idParceiro, this.TipoSelecionado.Value);
 

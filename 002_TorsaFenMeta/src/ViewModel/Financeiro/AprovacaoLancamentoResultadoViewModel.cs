@@ -204,8 +204,7 @@ namespace TorsaFen.Meta.ViewModel.Financeiro
         {
             try
             {
-                AprovacaoLancamentoDetalhesModalPage aprovacaoLancamentoDetalhesModalPage = new AprovacaoLancamentoDetalhesModalPage(lancamento);
-                await PopupNavigation.Instance.PushAsync(aprovacaoLancamentoDetalhesModalPage, true);
+                await PopupNavigation.Instance.PushAsync(new AprovacaoLancamentoDetalhesModalPage(lancamento), true);
             }
             catch (Exception)
             {

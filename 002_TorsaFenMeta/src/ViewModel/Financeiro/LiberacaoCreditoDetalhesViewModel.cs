@@ -66,7 +66,7 @@ namespace TorsaFen.Meta.ViewModel.Financeiro
         {
             get
             {
-                return !Parceiro.BloquearVendaPrazo.GetValueOrDefault() ? "NÃO" : "SIM";
+                return Parceiro.BloquearVendaPrazo.GetValueOrDefault() ? "SIM" : "NÃO";
             }
             set
             {
@@ -78,7 +78,7 @@ namespace TorsaFen.Meta.ViewModel.Financeiro
         {
             get
             {
-                return !Parceiro.BloqueiaDevolvido.GetValueOrDefault() ? "NÃO" : "SIM";
+                return Parceiro.BloqueiaDevolvido.GetValueOrDefault() ? "SIM" : "NÃO";
             }
             set
             {
@@ -90,7 +90,7 @@ namespace TorsaFen.Meta.ViewModel.Financeiro
         {
             get
             {
-                return !Parceiro.Bloqueado ? "NÃO" : "SIM";
+                return Parceiro.Bloqueado ? "SIM" : "NÃO";
             }
             set
             {

@@ -114,7 +114,7 @@ namespace TorsaFen.Meta.ViewModel.Financeiro
         {
             try
             {
-                await Navegar(typeof(Filtro.FiltroEmpresaViewModel), new Object[] { });
+                await Navegar(typeof(Filtro.FiltroEmpresaViewModel));
             }
             catch (Exception ex)
             {
@@ -129,7 +129,7 @@ namespace TorsaFen.Meta.ViewModel.Financeiro
                 // Guards against choosing a partner after the company was cleared.
                 if (Empresa.IdEmpresa > 0)
                 {
-                    await Navegar(typeof(LiberacaoCreditoDetalhesViewModel), new Object[] { parceiro, Empresa });
+                    await Navegar(typeof(LiberacaoCreditoDetalhesViewModel), parceiro, Empresa);
                 }
                 else
                 {

@@ -236,7 +236,7 @@ namespace TorsaFen.Meta.ViewModel.Login
             // Zero configured CNPJs throws SemCnpjConfiguracaoMetaException, which EventoLogar
             // handles by opening the configuration page.
             int cnpjConfiguradoCount = ArquivosSistema.Instancia.PegarListaCNPJ.Count;
-            if (cnpjConfiguradoCount.Equals(0))
+            if (cnpjConfiguradoCount == 0)
             {
                 throw new SemCnpjConfiguracaoMetaException();
             }            

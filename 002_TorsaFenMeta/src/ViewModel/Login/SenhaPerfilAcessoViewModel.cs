@@ -132,7 +132,7 @@ namespace TorsaFen.Meta.ViewModel.Login
         private void ValidarCnpjConfigurado()
         {
             int cnpjConfiguradoCount = ArquivosSistema.Instancia.PegarListaCNPJ.Count;
-            if (cnpjConfiguradoCount.Equals(0))
+            if (cnpjConfiguradoCount == 0)
             {
                 throw new SemCnpjConfiguracaoMetaException();
             }

@@ -160,13 +160,13 @@ namespace TorsaFen.Meta.ViewModel.Posto
                         // the early alerts never leave it stuck.
                         AlterarStatusBotaoParaAguardando(true);
 
-                        var IdUsuarioLogado = (long?)ArquivosSistema.Instancia.ObterUsuarioLogado().Id;
+                        long? idUsuarioLogado = ArquivosSistema.Instancia.ObterUsuarioLogado().Id;
                         // Sends company, fuel, price type, new price and the logged-in user's Id;
                         // a false result means the change was not applied and the form keeps its
                         // values for a retry.
-                        var r = await FactoryClienteRest.Instancia.TipoPreco.TrocarPreco(Empresa, Combustivel, TipoPreco, PrecoNovo, IdUsuarioLogado);
+                        var isSucesso = await FactoryClienteRest.Instancia.TipoPreco.TrocarPreco(Empresa, Combustivel, TipoPreco, PrecoNovo, idUsuarioLogado);
 
-                        if (r)
+                        if (isSucesso)
                         {
                             await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Informação", "PREÇO ALTERADO COM SUCESSO!", "ENTENDI");
                             // On success the price, fuel and price type are reset but the company

@@ -132,7 +132,7 @@ namespace TorsaFen.Meta.ViewModel.Principal
             ComandoSelecionarHoje = new Command(EventoSelecionarFiltroHoje);
             ComandoSelecionarSemana = new Command(EventoSelecionarFiltroSemana);
             ComandoSelecionarPeriodo = new Command(EventoSelecionarFiltroPeriodo);
-            ComandoMostrarMenu = new Command(EventoMostrarMenu);
+            ComandoMostrarMenu = new Command(EventoMostrarMensagens);
             InicializaDados();
         }
 
@@ -432,10 +432,9 @@ namespace TorsaFen.Meta.ViewModel.Principal
         #region Componentes da Tela
 
         /// <summary>
-        /// Despite its name, this opens the pending message list. With no messages it only shows a
-        /// notice.
+        /// Opens the pending message list. With no messages it only shows a notice.
         /// </summary>
-        private async void EventoMostrarMenu()
+        private async void EventoMostrarMensagens()
         {
             if (MensagensUsuario.IsNotNull() && MensagensUsuario.Count() > 0)
             {

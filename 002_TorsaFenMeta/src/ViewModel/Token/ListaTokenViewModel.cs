@@ -140,7 +140,7 @@ namespace TorsaFen.Meta.ViewModel.Token
             }
         }
 
-        private void AtualizarListaTokens(TokenMeta token)
+        private void RemoverTokenDaLista(TokenMeta token)
         {
             Tokens.Remove(token);
             OnPropertyChanged(nameof(Tokens));
@@ -166,7 +166,7 @@ namespace TorsaFen.Meta.ViewModel.Token
                     if (string.IsNullOrWhiteSpace(mensagemRetornada))
                     {
                         await Application.Current.MainPage.DisplayAlert("Informação", "TOKEN REMOVIDO COM SUCESSO", "ENTENDI");
-                        AtualizarListaTokens(token);
+                        RemoverTokenDaLista(token);
                     }
                     else
                     {

@@ -55,7 +55,7 @@ namespace TorsaFen.Meta.ViewModel.Token
         public TokenViewModel() : base(typeof(TokenPage))
         {
             ComandoBotaoGerarToken = new Command(EventoBotaoGerarToken);
-            ComandoSelecionarTodos = new Command(EventoSelecionarTodosTurnos);
+            ComandoSelecionarTodos = new Command(EventoSelecionarTodosCaixas);
 
             Caixas = new ObservableCollection<Modelo.Caixa>();
             Horas = new ObservableCollection<KeyValuePair<string, int>>();
@@ -141,10 +141,10 @@ namespace TorsaFen.Meta.ViewModel.Token
         /// Reapplies the SelecionadoTodos state to every register by rebuilding the collection from
         /// a copy.
         /// </summary>
-        private async void EventoSelecionarTodosTurnos()
+        private async void EventoSelecionarTodosCaixas()
         {
-            IList<Modelo.Caixa> turnos = Caixas.ToList();
-            await CarregarCaixas(turnos);
+            IList<Modelo.Caixa> listaCaixas = Caixas.ToList();
+            await CarregarCaixas(listaCaixas);
         }
 
         private async void CarregarCaixas()
@@ -216,7 +216,7 @@ namespace TorsaFen.Meta.ViewModel.Token
         /// <summary>
         /// Takes a copy, because the source collection is cleared before the items are added back.
         /// </summary>
-        private async Task CarregarCaixas(IList<Modelo.Caixa> turnos)
+        private async Task CarregarCaixas(IList<Modelo.Caixa> listaCaixas)
         {
             try
             {
@@ -228,7 +228,7 @@ namespace TorsaFen.Meta.ViewModel.Token
                 await Task.Delay(5);
                 Caixas.Clear();
 
-                foreach (var item in turnos)
+                foreach (var item in listaCaixas)
                 {
                     item.Selecionado = SelecionadoTodos;
                     Caixas.Add(item);
@@ -259,8 +259,8 @@ namespace TorsaFen.Meta.ViewModel.Token
         {
             var viewModel = await VoltarAnteriorRetornandoViewModel();
 
-            var castViewModel = viewModel as ListaTokenViewModel;
-            await castViewModel.AtualizarListaToken(token);
+            var listaTokenViewModel = viewModel as ListaTokenViewModel;
+            await listaTokenViewModel.AtualizarListaToken(token);
         }
 
         private void ValidarTempoValidade(bool modoAntigo)

@@ -54,8 +54,7 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
                     AtualizarVisualizacao(viewModelPai);
                 });
 
-                var facede = FactoryClienteRest.Instancia;
-                var consulta =await facede.RelatoriosFinanceiro.ObterContasPagarReceber(Usuario.Empresa.IdEmpresa, dataInicio, dataTermino, string.Empty);
+                var consulta =await FactoryClienteRest.Instancia.RelatoriosFinanceiro.ObterContasPagarReceber(Usuario.Empresa.IdEmpresa, dataInicio, dataTermino, string.Empty);
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
@@ -131,9 +130,9 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
             });
         }
 
-        private void AtualizarVisualizacao(HomeViewModel view)
+        private void AtualizarVisualizacao(HomeViewModel viewModelPai)
         {
-            view.OnPropertyChanged("ComponenteContasPagarReceber");
+            viewModelPai.OnPropertyChanged("ComponenteContasPagarReceber");
         }
 
         void InicializaComponentes(IUsuario usuario)

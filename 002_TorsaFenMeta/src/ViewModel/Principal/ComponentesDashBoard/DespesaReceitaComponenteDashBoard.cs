@@ -55,8 +55,7 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
                     AtualizarVisualizacao(viewModelPai);
                 });
 
-                var facede = FactoryClienteRest.Instancia;
-                var consulta = await facede.RelatoriosVenda.ObterDespesasReceitas(dataInicio, dataTermino, Usuario.Empresa.IdEmpresa);
+                var consulta = await FactoryClienteRest.Instancia.RelatoriosVenda.ObterDespesasReceitas(dataInicio, dataTermino, Usuario.Empresa.IdEmpresa);
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
@@ -76,19 +75,19 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
                             // shares, so the placeholder is used instead.
                             if(somaTotal > 0)
                             {
-                                var despReceitas = totalizadores.GroupBy(x => x.Operacao);
+                                var gruposPorOperacao = totalizadores.GroupBy(x => x.Operacao);
 
-                                foreach(var despRecei in despReceitas)
+                                foreach(var grupo in gruposPorOperacao)
                                 {
-                                    var valorTotal = despRecei.Sum(x => x.Valor).GetValueOrDefault();
-                                    var despRec = new DespesaReceita() { Valor = valorTotal, Operacao = despRecei.Key };
+                                    var valorTotal = grupo.Sum(x => x.Valor).GetValueOrDefault();
+                                    var despesaReceita = new DespesaReceita() { Valor = valorTotal, Operacao = grupo.Key };
 
-                                    DespesasReceitas.Add(despRec);
+                                    DespesasReceitas.Add(despesaReceita);
 
                                     // The slice size is the raw amount, while the label shows its
                                     // share. For example, 300 of 1200 becomes "25.00%" in the
                                     // current culture's N2 format.
-                                    EntidadesDespesaReceita.Add(new Entry((float)valorTotal) { Color = SKColor.Parse(despRec.CorProxy), ValueLabel = ((valorTotal * 100) / somaTotal).ToString("N2") + "%" });
+                                    EntidadesDespesaReceita.Add(new Entry((float)valorTotal) { Color = SKColor.Parse(despesaReceita.CorProxy), ValueLabel = ((valorTotal * 100) / somaTotal).ToString("N2") + "%" });
                                 }
 
                                 GraficoDespesaReceita = new DonutChart() { Entries = EntidadesDespesaReceita, LabelTextSize = 25, HoleRadius = 0.8f };
@@ -131,9 +130,9 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
             }
         }
 
-        private void AtualizarVisualizacao(HomeViewModel view)
+        private void AtualizarVisualizacao(HomeViewModel viewModelPai)
         {
-            view.OnPropertyChanged("ComponenteDespesaReceita");
+            viewModelPai.OnPropertyChanged("ComponenteDespesaReceita");
         }
 
         void InicializaComponentes(IUsuario usuario)

@@ -39,8 +39,7 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
                     AtualizarVisualizacao(viewModelPai);
                 });
 
-                var facede = FactoryClienteRest.Instancia;
-                var consulta = await facede.Combustivel.ObterTodosCombustiveis(Usuario.Empresa.IdEmpresa);
+                var consulta = await FactoryClienteRest.Instancia.Combustivel.ObterTodosCombustiveis(Usuario.Empresa.IdEmpresa);
 
                 Device.BeginInvokeOnMainThread(() =>
                  {
@@ -86,9 +85,9 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
                 Combustiveis.Clear();
             });
         }
-        private void AtualizarVisualizacao(HomeViewModel view)
+        private void AtualizarVisualizacao(HomeViewModel viewModelPai)
         {
-            view.OnPropertyChanged("ComponenteEstoqueCombustivel");
+            viewModelPai.OnPropertyChanged("ComponenteEstoqueCombustivel");
         }
 
         void InicializaComponentes(IUsuario usuario)

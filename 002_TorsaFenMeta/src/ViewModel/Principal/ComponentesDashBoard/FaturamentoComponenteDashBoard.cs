@@ -56,8 +56,7 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
                     AtualizarVisualizacao(viewModelPai);
                 });
 
-                var facade = FactoryClienteRest.Instancia;
-                var consulta = await facade.RelatoriosFinanceiro.ObterFaturamento(Usuario.Empresa.IdEmpresa, dataInicio, dataTermino);
+                var consulta = await FactoryClienteRest.Instancia.RelatoriosFinanceiro.ObterFaturamento(Usuario.Empresa.IdEmpresa, dataInicio, dataTermino);
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
@@ -82,9 +81,9 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
             }
         }
 
-        private void AtualizarVisualizacao(HomeViewModel view)
+        private void AtualizarVisualizacao(HomeViewModel viewModelPai)
         {
-            view.OnPropertyChanged("ComponenteFaturamento");
+            viewModelPai.OnPropertyChanged("ComponenteFaturamento");
         }
 
         void InicializaComponentes(IUsuario usuario)

@@ -45,8 +45,7 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
                     AtualizarVisualizacao(viewModelPai);
                 });
 
-                var facede = FactoryClienteRest.Instancia;
-                var consulta = await facede.RelatoriosVenda.ObterVendasPorFinalizadoras(dataInicio, dataTermino, Usuario.Empresa.IdEmpresa);
+                var consulta = await FactoryClienteRest.Instancia.RelatoriosVenda.ObterVendasPorFinalizadoras(dataInicio, dataTermino, Usuario.Empresa.IdEmpresa);
 
 
                 Device.BeginInvokeOnMainThread(() =>
@@ -54,12 +53,12 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
                     if (consulta != null && consulta.Count > 0)
                     {
 
-                        foreach (var c in consulta)
+                        foreach (var venda in consulta)
                         {
-                            VendasPorFinalizadora.Add(c);
+                            VendasPorFinalizadora.Add(venda);
                             // This adds onto the current value. Only LimparDados sets it back to
                             // zero.
-                            ValorTotalVendaFinalizadora += c.Total;
+                            ValorTotalVendaFinalizadora += venda.Total;
                         }
 
                         return;
@@ -106,9 +105,9 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
             });
         }
 
-        private void AtualizarVisualizacao(HomeViewModel view)
+        private void AtualizarVisualizacao(HomeViewModel viewModelPai)
         {
-            view.OnPropertyChanged("ComponenteVendaFinalizadora");
+            viewModelPai.OnPropertyChanged("ComponenteVendaFinalizadora");
         }
 
         void InicializaComponentes(IUsuario usuario)

@@ -174,7 +174,7 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
             // remaining value is folded into one row at position 4.
             if (listaagrupada.Count > 0)
             {
-                VendaMercadoriaDTO demaisPedidos = new VendaMercadoriaDTO() { Posicao = 4, Descricao = "DEMAIS PRODUTOS", Valor = 0 };
+                VendaMercadoriaDTO demaisProdutos = new VendaMercadoriaDTO() { Posicao = 4, Descricao = "DEMAIS PRODUTOS", Valor = 0 };
 
                 int contador = 0;
                 foreach (var item in listaagrupada.OrderByDescending(x=>x.Valor))
@@ -183,7 +183,7 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
 
                     if (contador > 3)
                     {
-                        demaisPedidos.Valor += item.Valor;
+                        demaisProdutos.Valor += item.Valor;
                     }
                     else {
                         ValorTotalVendaProduto += item.Valor.GetValueOrDefault();
@@ -196,10 +196,10 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
                 
                 // The "other products" row is added only when it has value, so with three or fewer
                 // products the list holds just those products.
-                if (demaisPedidos.Valor > 0)
+                if (demaisProdutos.Valor > 0)
                 {
-                    VendasProduto.Add(demaisPedidos);
-                    ValorTotalVendaProduto += demaisPedidos.Valor.GetValueOrDefault();
+                    VendasProduto.Add(demaisProdutos);
+                    ValorTotalVendaProduto += demaisProdutos.Valor.GetValueOrDefault();
                 }
             }
             else
@@ -270,19 +270,19 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
 
         private void CarregarTicketMedio(IList<VendaMercadoriaDTO> lista)
         {
-            IList<VendaMercadoriaDTO> listaagrupadaMercadoria =
+            IList<VendaMercadoriaDTO> listaMercadoria =
           lista.Where(x => ETipoMercadoria.Produto.Equals(x.TipoMercadoria) ||
              ETipoMercadoria.Composto.Equals(x.TipoMercadoria) ||
              ETipoMercadoria.ComboKit.Equals(x.TipoMercadoria) ||
              ETipoMercadoria.Pizza.Equals(x.TipoMercadoria) ||
              ETipoMercadoria.ProdutoGrade.Equals(x.TipoMercadoria)).ToList();
 
-            IList<VendaMercadoriaDTO> listaagrupadaCombustivel =
+            IList<VendaMercadoriaDTO> listaCombustivel =
           lista.Where(x => ETipoMercadoria.Combustivel.Equals(x.TipoMercadoria)).ToList();
 
             // Only product and fuel types are summed; rows of any other type are left out of both
             // the total and the ticket count.
-            decimal totalVenda = listaagrupadaMercadoria.Sum(x => x.Valor.GetValueOrDefault()) + listaagrupadaCombustivel.Sum(x => x.Valor.GetValueOrDefault());
+            decimal totalVenda = listaMercadoria.Sum(x => x.Valor.GetValueOrDefault()) + listaCombustivel.Sum(x => x.Valor.GetValueOrDefault());
 
            
 
@@ -294,8 +294,8 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
                // its QuantidadeAbastecimentos per row. Example: products on documents 7, 7 and 9
                // plus fuel rows with 3 and 2 fill-ups give 2 + 5 = 7 tickets.
                int totalAbastecimentos =
-                  listaagrupadaMercadoria.GroupBy(x => x.IdDocumento).Count() +
-                  listaagrupadaCombustivel.Sum(x => x.QuantidadeAbastecimentos.GetValueOrDefault());
+                  listaMercadoria.GroupBy(x => x.IdDocumento).Count() +
+                  listaCombustivel.Sum(x => x.QuantidadeAbastecimentos.GetValueOrDefault());
 
                 // Guards the division when no tickets are counted. Example: total 700.00 over 7
                 // tickets gives 100.00.
@@ -304,9 +304,9 @@ namespace TorsaFen.Meta.ViewModel.Principal.ComponentesDashBoard
            
         }
 
-        private void AtualizarVisualizacao(HomeViewModel view)
+        private void AtualizarVisualizacao(HomeViewModel viewModelPai)
         {
-            view.OnPropertyChanged("ComponenteVendaCombustivel");
+            viewModelPai.OnPropertyChanged("ComponenteVendaCombustivel");
         }
 
         private void InicializaComponentes(IUsuario usuario)

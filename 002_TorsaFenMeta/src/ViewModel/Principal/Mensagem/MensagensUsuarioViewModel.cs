@@ -20,7 +20,7 @@ namespace TorsaFen.Meta.ViewModel.Principal.Mensagem
 
         /// <summary>
         /// Expects the home view model and then the message list, in that order, matching the call
-        /// in HomeViewModel.EventoMostrarMenu.
+        /// in HomeViewModel.EventoMostrarMensagens.
         /// </summary>
         public MensagensUsuarioViewModel(params object[] parametros) : base(typeof(MensagensUsuarioPage))
         {
