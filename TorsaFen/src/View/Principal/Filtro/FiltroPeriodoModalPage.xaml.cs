@@ -28,7 +28,7 @@ namespace TorsaFen.Meta.View.Principal.Filtro
         protected override bool OnBackgroundClicked()
         {
             CloseAllPopup();
-            // Returning false leaves the default dismissal to the plugin; the close itself goes
+            // Returning false stops the plugin's own dismissal; the close itself goes
             // through CloseAllPopup so every stacked popup is removed.
             return false;
         }
